@@ -1,0 +1,19 @@
+using zalvoLix;
+using zalvoLix.Library.Utilities;
+namespace zalvoLix.Utl3Lib
+{
+    /// <summary>
+    /// UTL3 Device
+    /// This device has the following channels:
+    /// 0x01:0x05 A Analog Out
+    /// </summary>
+    class UtlDevice0105 : UtlDevice0101
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public UtlDevice0105()
+        {
+        }
+    }
+}
