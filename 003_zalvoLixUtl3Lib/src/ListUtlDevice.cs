@@ -71,7 +71,7 @@ namespace zalvoLix.Utl3Lib
                }
                catch (Exception SomeException)
                {
-                  m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.error, SomeException.Message));
+                  m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, SomeException.Message));
                   ErrorCount++;
                }
             }
@@ -98,7 +98,7 @@ namespace zalvoLix.Utl3Lib
             UtlDevice.Close();
             RemoveCount++;
          }
-         m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.info, "{0} devices connected on USB, {1} devices added, {2} devices removed, {3} devices failed to add",
+         m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Information, "{0} devices connected on USB, {1} devices added, {2} devices removed, {3} devices failed to add",
             AvailableUtlDevices, AddCount, RemoveCount, ErrorCount));
       }
 
@@ -314,7 +314,7 @@ namespace zalvoLix.Utl3Lib
          }
          catch(Exception Exc)
          {
-            m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.error, Exc.Message));
+            m_TraceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, Exc.Message));
             throw;
          }
       }

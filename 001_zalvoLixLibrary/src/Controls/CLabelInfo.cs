@@ -56,7 +56,7 @@ namespace zalvoLix.Library.Controls
 
             // Text runs vertically when it is parallel to a Y axis or orthogonal to an X axis.
             // Size is then stored with width and height swapped.
-            m_IsVertical = (((m_LabelOrientation == enmLabelOrientation.Paralell) &&
+            m_IsVertical = (((m_LabelOrientation == enmLabelOrientation.Parallel) &&
                              (m_ScaleType == enmScaleType.YScale)) ||
                             ((m_LabelOrientation == enmLabelOrientation.Orthogonal) &&
                              ((m_ScaleType == enmScaleType.XScaleTop) ||

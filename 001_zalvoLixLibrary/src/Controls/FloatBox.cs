@@ -154,7 +154,7 @@ namespace zalvoLix.Library.Controls
 				// 0.5 = 0.2, giving 2.5 with CutOff.
 				float Difference=m_Value % m_RoundingSize;
 				m_Value -= Difference;
-				if (m_RoundingType==enmRoundingType.Mathematical)
+				if (m_RoundingType==enmRoundingType.Nearest)
 				{
 					if (Difference > m_RoundingSize/2)
 					{

@@ -156,7 +156,7 @@ namespace zalvoLix.Library.Controls
 			// with size 5 gives -5, and 7 gives 5.
 			int Difference=m_Value % m_RoundingSize;
 			m_Value -= Difference;
-			if (m_RoundingType==enmRoundingType.Mathematical)
+			if (m_RoundingType==enmRoundingType.Nearest)
 			{
 				// Mathematical rounding goes up only when the remainder is more than half: with
 				// size 10, 16 becomes 20 but 15 stays 10.

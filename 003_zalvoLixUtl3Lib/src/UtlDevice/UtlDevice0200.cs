@@ -527,7 +527,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 this.picWinUsb.PicWinUsbClosed += new EventHandler<EventArgs>(this.OnPicWinUsbClosed);
                 this.picWinUsb.Open(this.devicePath);
             }
-            traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Info, "Utl opened"));
+            traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Information, "Utl opened"));
         }
 
         public void Close()
@@ -541,7 +541,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                     this.picWinUsb.Close();
                 }
             }
-            traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Info, "Utl closed"));
+            traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Information, "Utl closed"));
         }
 
         /// <summary>
