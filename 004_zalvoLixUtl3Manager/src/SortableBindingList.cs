@@ -49,8 +49,8 @@ namespace zalvoLix.Utl3Manager
             }
             else if (yValue is IComparable)
             {
-                // This gives y against x, the reverse of the x against y that callers expect.
-                result = ((IComparable)yValue).CompareTo(xValue);
+                // y against x, negated to give x against y.
+                result = -((IComparable)yValue).CompareTo(xValue);
             }
             else if (xValue.Equals(yValue))
             {

@@ -17,7 +17,7 @@ namespace zalvoLix.Library.Controls
 		private float	m_minValue;
 		private float	m_maxValue;
 		private float	m_RoundingSize;
-		private string	m_Format;
+		private string	m_Format = "#0.00";
 		private enmRoundingType	m_RoundingType;
 		#endregion
 
@@ -156,9 +156,9 @@ namespace zalvoLix.Library.Controls
 				m_Value -= Difference;
 				if (m_RoundingType==enmRoundingType.Nearest)
 				{
-					if (Difference > m_RoundingSize/2)
+					if (Math.Abs(Difference) > m_RoundingSize/2)
 					{
-						m_Value += m_RoundingSize;
+						m_Value += Math.Sign(Difference) * m_RoundingSize;
 					}
 				}
 				// Float remainders may leave tiny errors, so a rounded value can differ slightly

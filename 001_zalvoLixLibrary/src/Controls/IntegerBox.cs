@@ -158,11 +158,11 @@ namespace zalvoLix.Library.Controls
 			m_Value -= Difference;
 			if (m_RoundingType==enmRoundingType.Nearest)
 			{
-				// Mathematical rounding goes up only when the remainder is more than half: with
-				// size 10, 16 becomes 20 but 15 stays 10.
-				if (Difference > m_RoundingSize/2)
+				// Mathematical rounding goes away from zero only when the remainder is more than
+				// half: with size 10, 16 becomes 20 but 15 stays 10, and -8 with size 5 gives -10.
+				if (Math.Abs(Difference) > m_RoundingSize/2)
 				{
-					m_Value += m_RoundingSize;
+					m_Value += Math.Sign(Difference) * m_RoundingSize;
 				}
 			}
 			// Rounding may step past a limit; one step back brings it inside, e.g. min 3, size 5,

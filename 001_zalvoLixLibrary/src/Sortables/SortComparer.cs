@@ -54,9 +54,8 @@ namespace zalvoLix.Library.Sortables
             }
             else if (yValue is IComparable)
             {
-                // The operands are swapped here without negating the result, so this branch gives
-                // the reverse order.
-                returnValue = ((IComparable)yValue).CompareTo(xValue);
+                // The operands are swapped here, so the result is negated.
+                returnValue = -((IComparable)yValue).CompareTo(xValue);
             }
             else if (xValue.Equals(yValue))
             {

@@ -110,8 +110,7 @@ namespace zalvoLix.Library.Utilities
                     try
                     {
                         // Two to four parts map onto the Version constructor overloads. Any other
-                        // count ends the whole scan, so folders later in the listing are not
-                        // examined.
+                        // count skips that folder.
                         if (strVersions.Length >= 2 && strVersions.Length <= 4)
                         {
                             int? build = null;
@@ -140,7 +139,7 @@ namespace zalvoLix.Library.Utilities
                         }
                         else
                         {
-                            break;
+                            continue;
                         }
                     }
                     catch

@@ -358,9 +358,8 @@ namespace zalvoLix.Library.Utilities
         /// <summary>Convert an inner XML text from an XmlNode child to a floating point nullable.</summary>
         /// <param name="xNode">Node containing the name element.</param>
         /// <param name="name">Name of the element containing the value to convert.</param>
-        /// <returns>Floating point nullable value that has been extracted from the XmlNode.</returns>
-        /// <exception cref="Exception">If the XmlNode does not contain the specified child,
-        /// throw an exception.</exception>
+        /// <returns>Floating point nullable value that has been extracted from the XmlNode, or
+        /// null if the child is missing, empty or holds the text null.</returns>
         /// <exception cref="ArgumentException">If the specified XmlNode does not contain
         /// a valid floating point value, an exception is thrown.</exception>
         public static float? XmlNodeToFloatNull(XmlNode xNode, string name)
@@ -373,11 +372,10 @@ namespace zalvoLix.Library.Utilities
 
             // Try to find requested element..
             XmlNode xChild = xNode.SelectSingleNode(name);
-            // Unlike XmlNodeToIntNull, this method never returns null. A missing or empty child
-            // throws ArgumentException.
-            if (xChild == null || string.IsNullOrEmpty(xChild.InnerText))
+            // A missing child, an empty child and the text null (an invalid sample) give null.
+            if (xChild == null || string.IsNullOrEmpty(xChild.InnerText) || xChild.InnerText == "null")
             {
-                throw new ArgumentException(string.Format("Node '{0}' does not contain child node '{1}'", xNode.Name, name));
+                return null;
             }
 
             // Try to converter the inner XML from the node..
