@@ -351,8 +351,9 @@ namespace zalvoLix.Library.Controls
         /// <summary>
         /// Draws the labels that fit, starting at the place LabelOrthoPosition chooses, and moves
         /// OffsetLabel outward past them so the next level stacks beyond. Centered labels keep to
-        /// the half-way points between neighbouring majors; interval labels sit between majors,
-        /// with the partial intervals at both ends of the range labelled when they fit.
+        /// the half-way points between neighbouring majors, near labels to the next major;
+        /// interval labels sit between majors, with the partial intervals at both ends of the
+        /// range labelled when they fit.
         /// </summary>
         public void DrawLabels(Graphics g, float pxBaseline, ref float OffsetLabel)
         {
@@ -394,11 +395,19 @@ namespace zalvoLix.Library.Controls
                 }
                 else
                 {
-                    bool centered = (m_LabelParalPosition == enmLabelParalPosition.CenteredTick);
                     for (int i = 0; i < n; i++)
                     {
-                        float prev = (i == 0) ? m_pxMinimum : (centered ? (px[i - 1] + px[i]) / 2f : px[i]);
-                        float next = (i == n - 1) ? m_pxMaximum : (centered ? (px[i] + px[i + 1]) / 2f : px[i + 1]);
+                        float prev = px[i];
+                        float next = (i < n - 1) ? px[i + 1] : m_pxMaximum;
+                        if (m_LabelParalPosition == enmLabelParalPosition.CenteredTick)
+                        {
+                            // Half-way to the neighbours; the end majors get as much room
+                            // outward as inward, or the whole range when there is one.
+                            float before = (i > 0) ? px[i - 1] : ((n > 1) ? 2 * px[0] - px[1] : 2 * m_pxMinimum - px[0]);
+                            float after = (i < n - 1) ? px[i + 1] : ((n > 1) ? 2 * px[n - 1] - px[n - 2] : 2 * m_pxMaximum - px[0]);
+                            prev = (before + px[i]) / 2f;
+                            next = (px[i] + after) / 2f;
+                        }
                         labels.Add(new CLabelInfo(m_arrTicks[i].ToString(m_Format), prev, px[i], next,
                                                   m_LabelParalPosition, m_LabelOrientation, m_ScaleType, false));
                     }
