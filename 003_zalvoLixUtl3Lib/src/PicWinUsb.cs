@@ -221,9 +221,14 @@ namespace zalvoLix.Utl3Lib
             System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite,
             IntPtr.Zero, System.IO.FileMode.Open, 0x40000080u, (IntPtr)0);
 
-            // On failure the device handle is left set, so a caller must still call Close to
-            // release it.
-            if (m_hDevice == IntPtr.Zero) throw new PicWinUsbException("Step 1 failed: CreateFile", devicePath);
+            // CreateFile fails with INVALID_HANDLE_VALUE (-1), which is not kept, so Close does not
+            // close it. When a later step fails the device handle is left set, so a caller must
+            // still call Close to release it.
+            if (m_hDevice == (IntPtr)(-1))
+            {
+               m_hDevice = IntPtr.Zero;
+               throw new PicWinUsbException("Step 1 failed: CreateFile", devicePath);
+            }
 
             IntPtr portOut;
             bool Success = WinUsb_Initialize(m_hDevice, out portOut);
