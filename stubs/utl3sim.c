@@ -174,7 +174,7 @@ static void bootloader(Logger *l, const unsigned char *m, int len)
     case 0x22:
         n = len > 1 ? m[1] : -1;
         for (i = 1; i < len; i++) sum += m[i];
-        p[0] = len == n + 6 && sum == 0 && (m[4] <= 2 || m[4] == 4);
+        p[0] = len == n + 6 && sum == 0 && (m[4] <= 1 || ((m[4] == 2 || m[4] == 4) && n == 2));
         if (p[0] && m[4] == 0)
             for (i = 0, addr = (int)l->ext + (m[2] << 8 | m[3]); i < n; i++)
                 if (addr + i < IMG) l->img[addr + i] = m[5 + i];
