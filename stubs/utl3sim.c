@@ -1,7 +1,8 @@
 /* Simulated UTL-3 loggers: a stand-in for the USB loggers and the Windows USB API.
  * It exports the setupapi, kernel32, user32 and winusb entry points the device library
  * P/Invokes (zalvoLix.Utl3Lib.dll.config maps all four DLL names to this one file), and
- * answers the logger protocol (shared notes protocol.md, BOOTLOADER.md) from its own state.
+ * answers the commands the device library sends (firmware 0x00-0x0F, bootloader 0x01 and
+ * 0x20-0x23) from its own state.
  * Plugged-in loggers: the file in $UTL3SIM_LOGGERS (default stubs/loggers.txt), re-read at
  * every enumeration; its comment lines give the format. Built by stubs.targets with gcc. */
 #include <math.h>
@@ -113,7 +114,7 @@ static void scan(void)
     if (f) fclose(f);
 }
 
-static void reply(Logger *l, const void *p, int n) { memcpy(l->rep, p, n); l->replen = n; }
+static void reply(Logger *l, const void *p, int n) { l->replen = n < 100 ? n : 100; memcpy(l->rep, p, l->replen); }
 
 static void params(Logger *l, unsigned char *p)  /* the first 16 bytes of 0x02, the 0x04 reply */
 {
