@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using zalvoLix.Library.Traceing;
-using zalvoLix.Library.UI;
 using zalvoLix.Utl3Lib;
 using zalvoLix.Utl3Lib.UtlDevice;
 
