@@ -230,7 +230,7 @@ namespace zalvoLix.Utl3Manager
             {
                 // A failing property getter or CompareTo is logged as a warning and not thrown to
                 // the grid.
-                TraceHandler.DateTimeTrace(enmMessageSeverity.WRN, ex);
+                TraceHandler.DateTimeTrace(enmMessageSeverity.Warning, ex);
             }
         }
     }

@@ -302,7 +302,7 @@ namespace zalvoLix.Utl3Manager
       {
          if (rbShowGeneralTraceMessages.Checked)
          {
-            m_ListTraceEntry = new BindingList<TraceEntry>(TraceHandler.GetTraceEntryList(enmTraceSeverity.Debug));
+            m_ListTraceEntry = new BindingList<TraceEntry>(TraceHandler.GetTraceEntryList(enmTraceSeverity.Verbose));
             cbUtlDevice.Enabled = false;
          }
          else if (rbShowUsbTraceEntries.Checked)

@@ -598,7 +598,7 @@ namespace zalvoLix.Utl3Manager
       {
         // When a logger finishes a measurement, its data is copied into a new dataset page. All
         // other status changes are ignored here.
-        case enmDeviceStatusChanged.SampleStopped:
+        case enmDeviceStatusChanged.SamplingStopped:
           UtlTabPage page = new UtlTabPage { Name = "ctl", ImageIndex = 1 };
           page.UserCloseRequest += OnUserCloseRequest;
 
@@ -719,8 +719,8 @@ namespace zalvoLix.Utl3Manager
     {
       if (utlDevice == null)  return null;
 
-      // The loop assumes every page in the tab control is a UtlTabPage.
-      foreach (UtlTabPage page in tcMain.TabPages)
+      // Pages other than UtlTabPage, such as the summary page, are skipped.
+      foreach (UtlTabPage page in System.Linq.Enumerable.OfType<UtlTabPage>(tcMain.TabPages))
       {
         // The comparison uses Equals, so the first page whose device equals this one is returned.
         // Dataset pages without a device are skipped.
@@ -736,11 +736,11 @@ namespace zalvoLix.Utl3Manager
     {
       TabPage page = tcMain.SelectedTab;
 
-      // Save acts only when the selected page's Tag holds a UtlDataset. Otherwise the click does
+      // Save acts only when the selected page shows a UtlDataset. Otherwise the click does
       // nothing.
-      if (page != null && page.Tag is UtlDataset)
+      if (page is UtlTabPage && ((UtlTabPage)page).UtlDataset != null)
       {
-        var dataset = (UtlDataset)page.Tag;
+        var dataset = ((UtlTabPage)page).UtlDataset;
         dataset.Save(Properties.Settings.Default.DefaultDirectory, Properties.Settings.Default.DefaultFilename, Properties.Settings.Default.DefaultFiletype);
       }
     }
@@ -795,6 +795,7 @@ namespace zalvoLix.Utl3Manager
           break;
         case ".xml": type = enmFiletype.Xml; 
           break;
+        case ".csv":
         case ".txt": type = enmFiletype.Txt; 
           break;
         default: type = enmFiletype.Utl;

@@ -27,7 +27,7 @@ namespace zalvoLix.Utl3Manager.UserControls {
                     ReloadDirectoryUtlDataset();
                 }
             } catch (Exception lclException) {
-                TraceHandler.DateTimeTrace(enmMessageSeverity.Exception, lclException);
+                TraceHandler.DateTimeTrace(enmMessageSeverity.Error, lclException);
             }
         }
 
@@ -58,7 +58,7 @@ namespace zalvoLix.Utl3Manager.UserControls {
                 Properties.Settings.Default.LastUsedSummaryDirectory = txtDirectoryUtlDataset.Text;
                 Properties.Settings.Default.Save();
             } catch (Exception lclException) {
-                TraceHandler.DateTimeTrace(enmMessageSeverity.Exception, lclException);
+                TraceHandler.DateTimeTrace(enmMessageSeverity.Error, lclException);
             }
         }
     }
