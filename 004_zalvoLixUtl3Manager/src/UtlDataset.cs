@@ -173,7 +173,7 @@ namespace zalvoLix.Utl3Manager
         /// <summary>
         /// On Unix a Windows path of the settings ("c:\UTL3\...") is taken as one below the home folder.
         /// </summary>
-        private static string ToLocalPath(string path)
+        internal static string ToLocalPath(string path)
         {
             if (Path.DirectorySeparatorChar == '\\') return path;
             path = path.Replace('\\', '/');
