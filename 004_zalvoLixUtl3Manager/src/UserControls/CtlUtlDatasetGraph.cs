@@ -480,7 +480,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 								// evenly spaced from SamplingStartsAt. Example: start 10:00,
 								// interval 60 s, selection 10:02:30..10:05:10 gives iMin 3 and
 								// iMax 5.
-								int			iMin		= (int) ((dateTimeMin - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks) + 1;
+								int			iMin		= (int) Math.Floor((double) (dateTimeMin - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks) + 1;
 								int			iMax		= (int) ((dateTimeMax - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks);
 								// Clamp to the list so a rectangle reaching past either end of the
 								// data stays in range; if it lies wholly outside, iMin > iMax and
@@ -510,10 +510,10 @@ namespace zalvoLix.Utl3Manager.UserControls
 							else
 							{	m_DateTimeScale.minDateTime	= m_SelectDatMin;
 								m_DateTimeScale.maxDateTime	= m_SelectDatMax;
-								m_LinearScale.BeginInit();
+								((ISupportInitialize) m_LinearScale).BeginInit();
 								m_LinearScale.MaxValue		= m_SelectValMax;
 								m_LinearScale.MinValue		= m_SelectValMin;
-								m_LinearScale.EndInit();
+								((ISupportInitialize) m_LinearScale).EndInit();
 							}
 						}
 						// Runs for every rectangle-mode release, including a plain click with zero
@@ -735,8 +735,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 		private void ResizeByLinearScale()
 		{	if (m_LinearScale != null)
 			{	Top				= m_LinearScale.Top;
-				// Height is set to the scale's Bottom, not its Height.
-				Height			= m_LinearScale.Bottom;
+				Height			= m_LinearScale.Height;
 
 				Margin			= new Padding(Margin.Left, m_LinearScale.Margin.Top, Margin.Right, m_LinearScale.Margin.Bottom);
 				Padding			= new Padding(Padding.Left, m_LinearScale.Padding.Top, Padding.Right, m_LinearScale.Padding.Bottom);
