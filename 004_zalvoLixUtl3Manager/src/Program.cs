@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.Windows.Forms;
+using zalvoLix.Utl3Manager.Properties;
 
 namespace zalvoLix.Utl3Manager
 {
@@ -14,6 +16,12 @@ namespace zalvoLix.Utl3Manager
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Mono saves the settings that were not changed as empty values; assigning each value
+            // to itself before a save makes it write them all.
+            Settings.Default.SettingsSaving += (sender, e) =>
+            {
+                foreach (SettingsPropertyValue value in Settings.Default.PropertyValues) value.PropertyValue = value.PropertyValue;
+            };
             Application.Run(new frmMain(args));
         }
     }
