@@ -693,6 +693,9 @@ namespace zalvoLix.Utl3Manager
       UtlTabPage page = sender as UtlTabPage;
       if (page != null)
       {
+        // Mono throws when the selected last page is removed while it holds the focus, so the
+        // focus goes to the tab control first.
+        tcMain.Focus();
         tcMain.TabPages.Remove(page);
       }
     }
@@ -707,6 +710,7 @@ namespace zalvoLix.Utl3Manager
       if (page != null)
       {
         // If no page shows this device, nothing is removed.
+        tcMain.Focus();
         tcMain.Controls.Remove(page);
       }
     }
@@ -777,6 +781,7 @@ namespace zalvoLix.Utl3Manager
     {
       TabPage page = tcMain.SelectedTab;
 
+      tcMain.Focus();
       if (page != null)
         tcMain.TabPages.Remove(page);
     }
