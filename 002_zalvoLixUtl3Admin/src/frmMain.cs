@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using zalvoLix.Utl3Lib;
 using zalvoLix.Utl3Lib.UtlDevice;
 using zalvoLix.Utl3Admin.Properties;
+using zalvoLix.Utl3Manager;
 
 namespace zalvoLix.Utl3Admin
 {
@@ -67,7 +68,7 @@ namespace zalvoLix.Utl3Admin
             {
                 // The setting is read on every message, so the menu toggle applies at once; any
                 // WM_DEVICECHANGE triggers a full rescan.
-                if (Settings.Default.AutoScanUsbDevices && m.Msg == QbDevices.WM_DEVICECHANGE)
+                if (Settings.Default.AutoScanUsbDevices && m.Msg == UsbLibWrapper.WM_DEVICECHANGE)
                 {
                     RescanUtlDevices();
                 }
@@ -223,7 +224,7 @@ namespace zalvoLix.Utl3Admin
             if (m_dlgShowTraceList == null || m_dlgShowTraceList.IsDisposed || m_dlgShowTraceList.Disposing)
             {
                 m_dlgShowTraceList = new dlgShowTraceList();
-                m_dlgShowTraceList.TraceEntryList = m_ListUtlDevice.TraceEntryList;
+                m_dlgShowTraceList.ListUtlDevice = m_ListUtlDevice;
             }
 
             m_dlgShowTraceList.Show(this);
