@@ -49,8 +49,8 @@ namespace zalvoLix.Utl3Manager
             }
             else if (yValue is IComparable)
             {
-                // This gives y against x, the reverse of the x against y that callers expect.
-                result = ((IComparable)yValue).CompareTo(xValue);
+                // y against x, negated to give x against y.
+                result = -((IComparable)yValue).CompareTo(xValue);
             }
             else if (xValue.Equals(yValue))
             {
@@ -230,7 +230,7 @@ namespace zalvoLix.Utl3Manager
             {
                 // A failing property getter or CompareTo is logged as a warning and not thrown to
                 // the grid.
-                TraceHandler.DateTimeTrace(enmMessageSeverity.WRN, ex);
+                TraceHandler.DateTimeTrace(enmMessageSeverity.Warning, ex);
             }
         }
     }
