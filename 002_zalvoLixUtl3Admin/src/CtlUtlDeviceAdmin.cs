@@ -52,6 +52,7 @@ namespace zalvoLix.Utl3Admin
         private void ShowUtlDevice()
         {
             pgUtlDevice.SelectedObject = m_UtlDevice;
+            pgUtlDevice.Refresh();
             if (m_UtlDevice == null)
             {
                 return;
