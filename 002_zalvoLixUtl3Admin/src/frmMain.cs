@@ -197,6 +197,8 @@ namespace zalvoLix.Utl3Admin
             if (utlDevice != null && tabPage != null)
             {
                 tcUtl.TabPages.Remove(tabPage);
+                // Mono leaves the page now selected hidden when the selected one is removed.
+                tcUtl.SelectedTab?.Show();
             }
         }
 
