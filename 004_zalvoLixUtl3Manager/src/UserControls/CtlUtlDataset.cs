@@ -20,6 +20,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 		{
 			InitializeComponent();
 			SetLeftButtonMode(tsbSelectSampleSingle);
+			// A custom date/time format for the finest labels of the time axis; blank keeps its own
+			if (!string.IsNullOrEmpty(Settings.Default.DateTimeScaleHorizontal)) dateTimeScale.Scale0_Minute.Format = Settings.Default.DateTimeScaleHorizontal;
 		}
 
 		protected override void Dispose(bool disposing)
@@ -126,33 +128,20 @@ namespace zalvoLix.Utl3Manager.UserControls
 			this.tsbClose.ToolTipText = "Closes the dataset";
 			this.tsbClose.Click += new System.EventHandler(this.OnUserCloseRequest);
 			// 
-			// pnlGraph: the graph takes its left and width from the date/time scale, its top and
-			// height from the linear scale, so only the two scales are anchored.
-			// 
-			this.pnlGraph.Controls.Add(this.graph);
-			this.pnlGraph.Controls.Add(this.linearScale);
-			this.pnlGraph.Controls.Add(this.dateTimeScale);
-			this.pnlGraph.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.pnlGraph.Name = "pnlGraph";
-			this.pnlGraph.Size = new System.Drawing.Size(500, 400);
-			// 
 			// linearScale
 			// 
-			this.linearScale.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			this.linearScale.BaselineColor = System.Drawing.Color.Black;
 			this.linearScale.BaselineWidth = 2;
-			this.linearScale.Location = new System.Drawing.Point(0, 10);
 			this.linearScale.Name = "linearScale";
-			this.linearScale.Size = new System.Drawing.Size(70, 340);
+			this.linearScale.TickScalerMain.TickGraph.Color = System.Drawing.Color.LightGray;
 			// 
 			// dateTimeScale
 			// 
-			this.dateTimeScale.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
-			this.dateTimeScale.Location = new System.Drawing.Point(70, 350);
 			this.dateTimeScale.Name = "dateTimeScale";
 			this.dateTimeScale.Padding = new System.Windows.Forms.Padding(10, 0, 20, 0);
 			this.dateTimeScale.ScaleType = zalvoLix.Library.Controls.enmScaleType.XScaleBottom;
-			this.dateTimeScale.Size = new System.Drawing.Size(430, 50);
+			this.dateTimeScale.Scale1_Hour.TickGraph.Color = System.Drawing.Color.LightGray;
+			this.dateTimeScale.Scale2_Day.TickGraph.Color = System.Drawing.Color.LightGray;
 			// 
 			// graph
 			// 
@@ -162,6 +151,15 @@ namespace zalvoLix.Utl3Manager.UserControls
 			this.graph.Name = "graph";
 			this.graph.SelectedSampleChanged += new System.EventHandler<zalvoLix.Utl3Manager.SelectedSamplesChangedEventArgs>(this.OnSelectedSampleChanged);
 			this.graph.ShowSampleTableChanged += new System.EventHandler<zalvoLix.Utl3Manager.ShowSampleTableEventArgs>(this.OnShowSampleTableChanged);
+			// 
+			// pnlGraph
+			// 
+			this.pnlGraph.Controls.Add(this.graph);
+			this.pnlGraph.Controls.Add(this.linearScale);
+			this.pnlGraph.Controls.Add(this.dateTimeScale);
+			this.pnlGraph.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.pnlGraph.Name = "pnlGraph";
+			this.pnlGraph.Resize += new System.EventHandler(this.OnGraphPanelResize);
 			// 
 			// dgvSamples
 			// 
@@ -188,7 +186,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 			// 
 			this.colValue.HeaderText = "Value";
 			this.colValue.Name = "colValue";
-			this.colValue.Width = 90;
+			this.colValue.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
 			// 
 			// CtlUtlDataset
 			// 
@@ -327,6 +325,16 @@ namespace zalvoLix.Utl3Manager.UserControls
 			linearScale.MinValue		= fMin - fMargin;
 			linearScale.MaxValue		= fMax + fMargin;
 			((ISupportInitialize) linearScale).EndInit();
+		}
+
+		/// <summary>
+		/// Places the value axis left and the time axis below it; the graph takes its left and
+		/// width from the time axis, its top and height from the value axis
+		/// </summary>
+		private void OnGraphPanelResize(object sender, EventArgs e)
+		{
+			linearScale.SetBounds(0, 10, 70, pnlGraph.Height - 60);
+			dateTimeScale.SetBounds(70, pnlGraph.Height - 50, pnlGraph.Width - 70, 50);
 		}
 
 		private void OnSelectedSampleChanged(object sender, SelectedSamplesChangedEventArgs e)
