@@ -23,6 +23,7 @@ namespace zalvoLix.Tests.Manager
 		private readonly Form m_Form = new Form { Size = new Size(900, 500) };
 		private readonly CtlUtlDataset m_Ctl = new CtlUtlDataset();
 		private readonly UtlDataset m_Dataset;
+		private readonly enmTemperatureUnit m_Unit = SampleList.TemperatureUnit;
 
 		public DatasetTests()
 		{
@@ -43,7 +44,7 @@ namespace zalvoLix.Tests.Manager
 		public void Dispose()
 		{
 			m_Form.Dispose();
-			SampleList.TemperatureUnit = enmTemperatureUnit.Celsius;
+			SampleList.TemperatureUnit = m_Unit;
 			Directory.Delete(m_Dir, true);
 		}
 

@@ -275,6 +275,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 				dlg.StartPosition	= FormStartPosition.CenterParent;
 				dlg.Size			= new Size(400, 500);
 				dlg.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = m_UtlDataset });
+				dlg.CancelButton	= new Button { Text = "Close", Dock = DockStyle.Bottom };
+				dlg.Controls.Add((Button) dlg.CancelButton);
 				dlg.ShowDialog(this);
 			}
 			graph.Invalidate();
