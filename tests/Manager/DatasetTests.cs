@@ -117,11 +117,14 @@ namespace zalvoLix.Tests.Manager
 		}
 
 		[Fact]
-		public void RectangleStartingJustBeforeTheFirstSampleSelectsIt()
+		public void RectangleJustBeforeTheFirstSampleSelectsItOnlyIfItReachesIt()
 		{
 			Click("tsbSelectSampleRectangle");
 			Drag(X(s_Start) - 3, 1, X(s_Start.AddMinutes(1)) + 3, Graph.Height - 1);
 			Assert.Equal(new[] { s_Start, s_Start.AddMinutes(1) }, Graph.SelectedSampleList.Select(s => s.Time));
+			// one ending just before it selects nothing
+			Drag(X(s_Start) - 9, 1, X(s_Start) - 3, Graph.Height - 1);
+			Assert.Empty(Graph.SelectedSampleList);
 		}
 
 		[Fact]

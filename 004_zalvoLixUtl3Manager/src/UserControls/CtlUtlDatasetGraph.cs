@@ -481,7 +481,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 								// interval 60 s, selection 10:02:30..10:05:10 gives iMin 3 and
 								// iMax 5.
 								int			iMin		= (int) Math.Floor((double) (dateTimeMin - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks) + 1;
-								int			iMax		= (int) ((dateTimeMax - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks);
+								int			iMax		= (int) Math.Floor((double) (dateTimeMax - sampleList.SamplingStartsAt).Ticks / sampleList.SamplingInterval.Ticks);
 								// Clamp to the list so a rectangle reaching past either end of the
 								// data stays in range; if it lies wholly outside, iMin > iMax and
 								// nothing is selected.
