@@ -196,8 +196,11 @@ namespace zalvoLix.Utl3Admin
             TabPage tabPage = GetTabPageOfUtlDevice(e.UtlDevice);
             if (utlDevice != null && tabPage != null)
             {
+                // Mono throws when the selected last page is removed while it holds the focus, so
+                // the focus goes to the tab control first; and it leaves the page selected next
+                // hidden when the selected first page is removed.
+                tcUtl.Focus();
                 tcUtl.TabPages.Remove(tabPage);
-                // Mono leaves the page now selected hidden when the selected one is removed.
                 tcUtl.SelectedTab?.Show();
             }
         }

@@ -68,15 +68,29 @@ namespace zalvoLix.Tests.Admin
         [Fact]
         public void RescanAddsPluggedAndRemovesUnpluggedTabs()
         {
-            using (frmMain form = Start("2.00", "2.00"))
+            int[] ids = SimulatedLoggers.Plug("2.00", "2.00", "2.00");
+            using (frmMain form = new frmMain())
             {
+                form.Show();
                 string[] before = Titles(form);
-                int[] ids = SimulatedLoggers.Plug("1.05");
+                TabControl tabs = Field<TabControl>(form, "tcUtl");
+                tabs.SelectedIndex = 2;
+                Field<IntegerBox>(Ctl<CtlUtlDeviceAdmin>(form, 2), "ibSerialNumber").Focus();
+                // Mono threw on removing the selected last page holding the focus.
+                SimulatedLoggers.Set(ids[0] + " 2.00", ids[1] + " 2.00");
                 Click(form, "mnuRescan");
-                Assert.Equal(new[] { "#" + ids[0] + " - " + Ctl<CtlUtlDeviceAdmin>(form, 0).UtlDevice.Name }, Titles(form));
+                Assert.Equal(before.Take(2), Titles(form));
+
+                tabs.SelectedIndex = 0;
+                SimulatedLoggers.Set(ids[1] + " 2.00");
+                Click(form, "mnuRescan");
+                Assert.Equal(new[] { before[1] }, Titles(form));
                 // The page selected after its predecessor went must be shown (Mono hid it).
-                Assert.True(Field<TabControl>(form, "tcUtl").SelectedTab.Visible);
-                Assert.DoesNotContain(before[0], Titles(form));
+                Assert.True(tabs.SelectedTab.Visible);
+
+                int[] added = SimulatedLoggers.Plug("1.05");
+                Click(form, "mnuRescan");
+                Assert.Equal(new[] { "#" + added[0] + " - " + Ctl<CtlUtlDeviceAdmin>(form, 0).UtlDevice.Name }, Titles(form));
                 form.Close();
             }
         }
