@@ -70,13 +70,8 @@ namespace zalvoLix.Utl3Lib
             return string.Format("#{0}", this.SerialNumber);
         }
 
-        [Category("USB")]
-        public string DevicePath
-        {
-            get { return this.devicePath; }
-        }
+        public string DevicePath { get { return this.devicePath; } }
 
-        [Category("USB")]
         public enmUsbDeviceSpeed DeviceSpeed
         {
             get
@@ -88,203 +83,46 @@ namespace zalvoLix.Utl3Lib
             }
         }
 
-        [Category("USB")]
-        public bool IsOnline
-        {
-            get { return (this.picWinUsb != null) ? this.picWinUsb.IsOpen : false; }
-        }
+        public bool IsOnline { get { return (this.picWinUsb != null) ? this.picWinUsb.IsOpen : false; } }
 
         /// <summary>
         /// Version of the bootloader itself; the firmware's version is unknown in this mode.
         /// </summary>
-        [Category("UTL Status")]
-        public string FirmwareVersion
-        {
-            get { return "1.0"; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsVirgin
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsSampling
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsFlatBattery
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsSamplingInterrupted
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsBootloader
-        {
-            get { return true; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsBootloaderAvailable
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public bool IsControllerInstalled
-        {
-            get { return false; }
-        }
-
-        [Category("UTL Status")]
-        public short BatteryVoltageBefore
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Status")]
-        public short BatteryVoltageAfter
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Status")]
-        public ushort ChecksumFirmware
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Status")]
-        public ushort ChecksumSoftware
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Memory")]
-        public int MaxSizeProject
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Memory")]
-        public int MaxSizeLocation
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Memory")]
-        public int MaxSizeOperator
-        {
-            get { return 0; }
-        }
-
-        [Category("UTL Memory")]
-        public int MaxSamples
-        {
-            get { return 0; }
-        }
+        public string FirmwareVersion { get { return "1.0"; } }
+        public bool IsVirgin { get { return false; } }
+        public bool IsSampling { get { return false; } }
+        public bool IsFlatBattery { get { return false; } }
+        public bool IsSamplingInterrupted { get { return false; } }
+        public bool IsBootloader { get { return true; } }
+        public bool IsBootloaderAvailable { get { return false; } }
+        public bool IsControllerInstalled { get { return false; } }
+        public short BatteryVoltageBefore { get { return 0; } }
+        public short BatteryVoltageAfter { get { return 0; } }
+        public ushort ChecksumFirmware { get { return 0; } }
+        public ushort ChecksumSoftware { get { return 0; } }
+        public int MaxSizeProject { get { return 0; } }
+        public int MaxSizeLocation { get { return 0; } }
+        public int MaxSizeOperator { get { return 0; } }
+        public int MaxSamples { get { return 0; } }
 
         /// <summary>
         /// As read from the bootloader on open, or last written.
         /// </summary>
-        [Category("Admin. parameter")]
-        public int SerialNumber
-        {
-            get { return this.serialNumber; }
-        }
-
-        [Category("Admin. parameter")]
-        public float[] SteinhartHartCoefficients
-        {
-            get { return new float[3]; }
-        }
-
-        [Category("Admin. parameter")]
-        public bool IsRawData
-        {
-            get { return false; }
-        }
-
-        [Category("Project parameter")]
-        public string Project
-        {
-            get { return string.Empty; }
-        }
-
-        [Category("Project parameter")]
-        public string Location
-        {
-            get { return string.Empty; }
-        }
-
-        [Category("Project parameter")]
-        public string Name
-        {
-            get { return string.Empty; }
-        }
-
-        [Category("Admin. parameter")]
-        public int OffsetQuartz
-        {
-            get { return 0; }
-        }
-
-        [Category("Admin. parameter")]
-        public float OffsetTemperature
-        {
-            get { return 0f; }
-        }
-
-        [Category("Meas. parameter (fixed)")]
-        public DateTime SamplingStartsAt
-        {
-            get { return new DateTime(2000, 1, 1); }
-        }
-
-        [Category("Meas. parameter (fixed)")]
-        public TimeSpan SamplingInterval
-        {
-            get { return TimeSpan.Zero; }
-        }
-
-        [Category("Meas. parameter (fixed)")]
-        public TimeSpan StartDelay
-        {
-            get { return TimeSpan.Zero; }
-        }
-
-        [Category("Meas. parameter (variable)")]
-        public int NumberOfSamples
-        {
-            get { return 0; }
-        }
-
-        [Category("Meas. parameter (variable)")]
-        public Sample CurrentSample
-        {
-            get { return new Sample(DateTime.Now, null, false); }
-        }
-
-        [Category("Meas. parameter (variable)")]
-        public short CurrentSampleRaw
-        {
-            get { return 0; }
-        }
-
-        [Browsable(false)]
-        public BindingList<TraceEntry> TraceEntryList
-        {
-            get { return this.traceEntryList; }
-        }
+        public int SerialNumber { get { return this.serialNumber; } }
+        public float[] SteinhartHartCoefficients { get { return new float[3]; } }
+        public bool IsRawData { get { return false; } }
+        public string Project { get { return string.Empty; } }
+        public string Location { get { return string.Empty; } }
+        public string Name { get { return string.Empty; } }
+        public int OffsetQuartz { get { return 0; } }
+        public float OffsetTemperature { get { return 0f; } }
+        public DateTime SamplingStartsAt { get { return new DateTime(2000, 1, 1); } }
+        public TimeSpan SamplingInterval { get { return TimeSpan.Zero; } }
+        public TimeSpan StartDelay { get { return TimeSpan.Zero; } }
+        public int NumberOfSamples { get { return 0; } }
+        public Sample CurrentSample { get { return new Sample(DateTime.Now, null, false); } }
+        public short CurrentSampleRaw { get { return 0; } }
+        public BindingList<TraceEntry> TraceEntryList { get { return this.traceEntryList; } }
 
         public void Open(string usbDevicePath)
         {
