@@ -16,9 +16,11 @@ namespace zalvoLix.Utl3Lib
     public class UtlBootloader0100 : IUtlDevice
     {
         /// <summary>
-        /// Command codes sent as the first byte of each packet (see BOOTLOADER.md at the top of the
-        /// repository). ReadSerialNumber answers 2 bytes (Int16), WriteSerialNumber and
-        /// WriteHexRecord answer 1 byte (ReplyAccepted), RestartCpu answers nothing.
+        /// Command codes sent as the first byte of each packet, on the same pipes as the firmware.
+        /// ReadSerialNumber [0x20] answers the Int16 serial; WriteSerialNumber [0x21, lo, hi] and
+        /// WriteHexRecord [0x22, the binary bytes of one record line] answer 1 byte, ReplyAccepted
+        /// or 0 (rejected); RestartCpu [0x23] answers nothing. The version probe (0x01) answers
+        /// 0x8100.
         /// </summary>
         private const byte CmdReadSerialNumber = 0x20;
         private const byte CmdWriteSerialNumber = 0x21;
