@@ -143,6 +143,8 @@ namespace zalvoLix.Tests.Admin
                 dialog.Close();
                 Click(form, "mnuShowUSBTrace");
                 Assert.NotSame(dialog, Field<object>(form, "m_dlgShowTraceList"));
+                // Mono's owner neither closes nor disposes the dialog it owns: it would stay open.
+                Field<Form>(form, "m_dlgShowTraceList").Close();
                 form.Close();
             }
         }

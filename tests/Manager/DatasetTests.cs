@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Xunit;
 using zalvoLix.Library.Controls;
@@ -80,18 +81,22 @@ namespace zalvoLix.Tests.Manager
 			Mouse("OnMouseUp", x1, y1);
 		}
 
-		/// <summary>Runs show (a modal call) while a timer hands the first other open form to onForm</summary>
+		/// <summary>Runs show (a modal call) while a timer hands the modal form to onForm; what that throws
+		/// is thrown after show, as escaping Mono's modal loop would spoil later tests' drop-downs</summary>
 		private void WhileModal(Action show, Action<Form> onForm)
 		{	Timer timer = new Timer { Interval = 100 };
+			ExceptionDispatchInfo error = null;
 			timer.Tick += (s, e) =>
-			{	Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != m_Form && f.Visible);
+			{	Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
 				if (dlg == null) return;
 				timer.Stop();
-				onForm(dlg);
+				try { onForm(dlg); }
+				catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); dlg.Close(); }
 			};
 			timer.Start();
 			show();
 			timer.Dispose();
+			error?.Throw();
 		}
 
 		[Fact]
