@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -81,22 +82,27 @@ namespace zalvoLix.Tests.Manager
 			Mouse("OnMouseUp", x1, y1);
 		}
 
-		/// <summary>Runs show (a modal call) while a timer hands the modal form to onForm; what that throws
-		/// is thrown after show, as escaping Mono's modal loop would spoil later tests' drop-downs</summary>
-		private void WhileModal(Action show, Action<Form> onForm)
+		/// <summary>Runs show (a modal call) while a timer hands each modal form it opens, in turn, to the
+		/// next of onForms and closes any more; what that throws is thrown after show, as escaping Mono's
+		/// modal loop would spoil later tests' drop-downs</summary>
+		internal static void WhileModal(Action show, params Action<Form>[] onForms)
 		{	Timer timer = new Timer { Interval = 100 };
 			ExceptionDispatchInfo error = null;
+			List<Form> seen = new List<Form>();
 			timer.Tick += (s, e) =>
-			{	Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+			{	Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !seen.Contains(f));
 				if (dlg == null) return;
+				seen.Add(dlg);
 				timer.Stop();
-				try { onForm(dlg); }
+				try { if (error != null || seen.Count > onForms.Length) dlg.Close(); else onForms[seen.Count - 1](dlg); }
 				catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); dlg.Close(); }
+				timer.Start();
 			};
 			timer.Start();
 			show();
 			timer.Dispose();
 			error?.Throw();
+			Assert.Equal(onForms.Length, seen.Count);
 		}
 
 		[Fact]

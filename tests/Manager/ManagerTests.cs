@@ -74,6 +74,16 @@ namespace zalvoLix.Tests.Manager
             o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
         }
 
+        /// <summary>Notes a message box's text in texts and clicks its button named answer</summary>
+        private static Action<Form> Answer(string answer, List<string> texts)
+        {
+            return box =>
+            {
+                texts.Add(Field<string>(box, "msgbox_text"));
+                box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick();
+            };
+        }
+
         [Fact]
         public void DatasetFromLoggerIsSavedToTheMasksAndReadBackInEachFormat()
         {
@@ -214,6 +224,152 @@ namespace zalvoLix.Tests.Manager
                 Assert.NotEmpty(m_List[0].TraceEntryList);
                 Field<Button>(dlg, "cmdClear").PerformClick();
                 Assert.Empty(m_List[0].TraceEntryList);
+            }
+        }
+
+        [Fact]
+        public void DeviceTabStopsReadsOutClearsLaunchesStartsBootloaderAndCloses()
+        {
+            int[] ids = SimulatedLoggers.Plug("2.00 10 sampling", "2.00");
+            Setting("DefaultDirectory", m_Dir);
+            List<string> texts = new List<string>();
+            using (frmMain frm = new frmMain(null))
+            {
+                frm.Show();
+                TabControl tabs = Field<TabControl>(frm, "tcMain");
+                Func<int, UtlTabPage> tab = id => tabs.TabPages.OfType<UtlTabPage>().SingleOrDefault(p => p.UtlDevice != null && p.UtlDevice.SerialNumber == id);
+                Func<int, string, Button> button = (id, name) =>
+                {
+                    tabs.SelectedTab = tab(id);
+                    Call(tab(id).Controls["ctl"], "OnTimerRefresh");
+                    return Field<Button>(tab(id).Controls["ctl"], name);
+                };
+                IUtlDevice utl = tab(ids[0]).UtlDevice;
+
+                // Stop asks as the logger holds samples: No keeps it sampling, Yes stops it and
+                // opens its read-out.
+                DatasetTests.WhileModal(button(ids[0], "cmdStopSampling").PerformClick, Answer("No", texts));
+                Assert.True(utl.IsSampling);
+                DatasetTests.WhileModal(button(ids[0], "cmdStopSampling").PerformClick, Answer("Yes", texts), Answer("OK", texts));
+                Assert.Contains("is currently measuring and has", texts[1]);
+                Assert.Equal("UTL-3 #" + ids[0] + " is stopped now", texts[2]);
+                Assert.False(utl.IsSampling);
+                Assert.Equal(utl.NumberOfSamples, ((UtlTabPage)tabs.SelectedTab).UtlDataset.NumberOfSamples);
+
+                // Readout opens another dataset tab; Clear all data asks, then clears.
+                button(ids[0], "cmdReadSamples").PerformClick();
+                Assert.Equal(utl.NumberOfSamples, ((UtlTabPage)tabs.SelectedTab).UtlDataset.NumberOfSamples);
+                Assert.Equal(4, tabs.TabCount);
+                DatasetTests.WhileModal(button(ids[0], "cmdClearMemory").PerformClick, Answer("Yes", texts));
+                Assert.Contains("Dou you really want to clear all this data?", texts[3]);
+                Assert.Equal(0, utl.NumberOfSamples);
+
+                // Launch measurement opens the start dialog for this logger, which then comes back
+                // sampling; Start bootloader brings it back as a bootloader.
+                DatasetTests.WhileModal(button(ids[0], "cmdStartSampling").PerformClick, dlg =>
+                {
+                    Assert.Same(utl, Field<ComboBox>(dlg, "cbUtlDevice").SelectedItem);
+                    Field<Button>(dlg, "cmdStart").PerformClick();
+                });
+                Assert.Null(tab(ids[0]));
+                Call(frm, "OnScanUtlDevice");
+                Assert.True(tab(ids[0]).UtlDevice.IsSampling);
+                DatasetTests.WhileModal(button(ids[0], "cmdStartBootloader").PerformClick, Answer("Yes", texts));
+                Call(frm, "OnScanUtlDevice");
+                Assert.IsType<CtlUtlBootloader>(tab(ids[0]).Controls["ctl"]);
+
+                // The close button closes the logger and its tab.
+                IUtlDevice other = tab(ids[1]).UtlDevice;
+                button(ids[1], "cmdClose").PerformClick();
+                Assert.Null(tab(ids[1]));
+                Assert.False(other.IsOnline);
+                Assert.DoesNotContain(other, Field<ListUtlDevice>(frm, "m_ListUtlDevice"));
+                frm.Close();
+            }
+        }
+
+        [Fact]
+        public void LaunchFromUtlMenuTellsWhyNoLoggerIsFreeOrOffersTheFreeOnes()
+        {
+            SimulatedLoggers.Set();
+            List<string> texts = new List<string>();
+            using (frmMain frm = new frmMain(null))
+            {
+                frm.Show();
+                List<int> ids = new List<int>();
+                foreach (string[] loggers in new[] { new string[0], new[] { "2.00 1 sampling" }, new[] { "2.00 1 sampling", "2.00 1 sampling" } })
+                {
+                    ids.AddRange(SimulatedLoggers.Plug(loggers));
+                    Call(frm, "OnScanUtlDevice");
+                    DatasetTests.WhileModal(() => Call(frm, "OnStartSampling"), Answer("OK", texts));
+                }
+                Assert.Equal(new[] { "No UTL-3 logger are currently connected",
+                    "The UTL-3 logger #" + ids[0] + " is measuring right now.\n\nYou must stop the measurement before launch.",
+                    "All 2 UTL-3 loggers are measuring right now.\n\nYou must stop the measurement before launch." }, texts);
+
+                // With one logger free, the start dialog offers just that one.
+                int[] free = SimulatedLoggers.Plug("2.00 1 sampling", "2.00");
+                Call(frm, "OnScanUtlDevice");
+                DatasetTests.WhileModal(() => Call(frm, "OnStartSampling"), dlg =>
+                {
+                    Assert.Equal(new[] { free[1] }, Field<ComboBox>(dlg, "cbUtlDevice").Items.Cast<IUtlDevice>().Select(d => d.SerialNumber));
+                    dlg.Close();
+                });
+                frm.Close();
+            }
+        }
+
+        [Fact]
+        public void SummaryListsAndSortsAFolderLoadOpensByExtensionCloseAndExitCloseAll()
+        {
+            int[] ids = SimulatedLoggers.Plug("2.00 30", "2.00 20");
+            m_List.UtlRescan();
+            UtlDataset[] sets = ids.Select((id, i) => new UtlDataset(m_List.Single(d => d.SerialNumber == id), m_Dir, "ab"[i] + ".utl", enmFiletype.Utl)).ToArray();
+            // Files to load lie in the temporary folder itself: Mono's file dialog opens in the folder
+            // of the last file loaded, and hangs if that folder is gone.
+            string[] files = { sets[0].Save("", m_Dir + "c", enmFiletype.Txt), sets[1].Save("", m_Dir + "d", enmFiletype.Xml) };
+            Setting("AutoSaveOnConnect", false);
+            using (frmMain frm = new frmMain(null))
+            {
+                frm.Show();
+                TabControl tabs = Field<TabControl>(frm, "tcMain");
+                Call(frm, "OnSummary");
+                TabPage summary = tabs.SelectedTab;
+                Field<TextBox>(summary, "txtDirectoryUtlDataset").Text = m_Dir;
+                Field<Button>(summary, "cmdRefresh").PerformClick();
+                DataGridView grid = Field<DataGridView>(summary, "dgvListUtlDataset");
+                Func<object[]> counts = () => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["numberOfSamplesDataGridViewTextBoxColumn"].Value).ToArray();
+                // A click on a column header sorts by it, the next click reverses.
+                MethodInfo click = typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (object[] order in new[] { new object[] { 20, 30 }, new object[] { 30, 20 } })
+                {
+                    click.Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(grid.Columns["numberOfSamplesDataGridViewTextBoxColumn"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                    Assert.Equal(order, counts());
+                }
+
+                // Load takes the type from the extension (.csv is text); Close takes the tab away.
+                for (int i = 0; i < 2; i++)
+                {
+                    DatasetTests.WhileModal(() => Call(frm, "OnLoadMeasurement"), dlg =>
+                    {
+                        dlg.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = files[i];
+                        dlg.AcceptButton.PerformClick();
+                    });
+                    UtlDataset loaded = ((UtlTabPage)tabs.SelectedTab).UtlDataset;
+                    Assert.Equal(new object[] { files[i], ids[i], sets[i].NumberOfSamples }, new object[] { loaded.Filename, loaded.SerialNumber, loaded.NumberOfSamples });
+                }
+                Array.ForEach(files, File.Delete);
+                TabPage last = tabs.SelectedTab;
+                Call(frm, "OnCloseUtlDataset");
+                Assert.DoesNotContain(last, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal(4, tabs.TabCount);
+
+                // Exit closes every logger.
+                ListUtlDevice list = Field<ListUtlDevice>(frm, "m_ListUtlDevice");
+                IUtlDevice[] loggers = list.ToArray();
+                Call(frm, "mnuExit_Click");
+                Assert.Empty(list);
+                Assert.All(loggers, d => Assert.False(d.IsOnline));
             }
         }
     }
