@@ -20,7 +20,9 @@ case "$job" in
     runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
     result=$(mktemp)
     rc=0
-    xvfb-run -a mono "$runner" tests/bin/Debug/tests.dll -noshadow -parallel none -xml "$result" "$@" || rc=$?
+    # A home of their own keeps the tests' settings and Mono's file dialog state (which hangs on a
+    # last folder that is gone) apart from the user's.
+    HOME=$(mktemp -d) xvfb-run -a mono "$runner" tests/bin/Debug/tests.dll -noshadow -parallel none -xml "$result" "$@" || rc=$?
     python3 - "$result" <<'PY'
 import sys, xml.etree.ElementTree as ET
 a = ET.parse(sys.argv[1]).getroot().findall('assembly')

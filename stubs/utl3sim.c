@@ -148,7 +148,6 @@ static void firmware(Logger *l, const unsigned char *m, int len)
     case 0x05:
         if (len < 10) break;
         memcpy(&l->start, m + 1, 4); memcpy(&l->iv, m + 5, 2); memcpy(&l->delay, m + 7, 2);
-        if (l->iv < 1) l->iv = 1;
         l->sampling = 1; l->virgin = 0; reply(l, m + 1, 9); break;
     case 0x06: if (l->sampling) { l->frozen = n; l->sampling = 0; } break;
     case 0x07: case 0x0E:

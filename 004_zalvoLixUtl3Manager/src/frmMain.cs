@@ -694,9 +694,10 @@ namespace zalvoLix.Utl3Manager
       if (page != null)
       {
         // Mono throws when the selected last page is removed while it holds the focus, so the
-        // focus goes to the tab control first.
+        // focus goes to the tab control first; and it leaves the page selected next hidden.
         tcMain.Focus();
         tcMain.TabPages.Remove(page);
+        tcMain.SelectedTab?.Show();
       }
     }
 
@@ -712,6 +713,7 @@ namespace zalvoLix.Utl3Manager
         // If no page shows this device, nothing is removed.
         tcMain.Focus();
         tcMain.Controls.Remove(page);
+        tcMain.SelectedTab?.Show();
       }
     }
 
@@ -784,6 +786,7 @@ namespace zalvoLix.Utl3Manager
       tcMain.Focus();
       if (page != null)
         tcMain.TabPages.Remove(page);
+      tcMain.SelectedTab?.Show();
     }
 
     private void OnLoadMeasurement(object sender, EventArgs e)

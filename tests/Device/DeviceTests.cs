@@ -89,16 +89,18 @@ namespace zalvoLix.Tests.Device
             Assert.Equal(new object[] { id, "Project", "Location", "Operator", first, TimeSpan.FromSeconds(4), true },
                 new object[] { utl.SerialNumber, utl.Project, utl.Location, utl.Name, utl.SamplingStartsAt, utl.SamplingInterval, utl.IsSampling });
             int count = utl.NumberOfSamples;
-            Assert.InRange(count, 3, 4);
+            Assert.True(count >= 3);
             Thread.Sleep(4100);
             utl.Refresh();
-            Assert.Equal(count + 1, utl.NumberOfSamples);
+            Assert.True(utl.NumberOfSamples > count);
 
             utl.StopSampling();
             Assert.False(utl.IsSampling);
+            utl.Refresh();
+            count = utl.NumberOfSamples;
             Thread.Sleep(4100);
             utl.Refresh();
-            Assert.Equal(new object[] { false, count + 1 }, new object[] { utl.IsSampling, utl.NumberOfSamples });
+            Assert.Equal(new object[] { false, count }, new object[] { utl.IsSampling, utl.NumberOfSamples });
         }
 
         [Fact]

@@ -69,7 +69,7 @@ namespace zalvoLix.Tests.Library
                 TraceHandler.DateTimeTrace(enmMessageSeverity.Information, "not in file");
                 TraceHandler.DateTimeTrace(enmMessageSeverity.Error, "line1\nline2", new InvalidOperationException("cause"));
 
-                string[] lines = File.ReadAllLines(Path.Combine(dir, "trace_" + DateTime.Now.ToString("yyyyMMdd") + ".log"));
+                string[] lines = Directory.GetFiles(dir, "trace_*.log").SelectMany(File.ReadAllLines).ToArray();
                 Assert.Contains(lines, l => l.EndsWith("\tAlways\tTraceHandler.Initialize\tstarted"));
                 Assert.Contains(lines, l => l.EndsWith("\tError\tTraceTests.File_WritesStartupAndEntriesAboveItsLevel\tline1"));
                 Assert.Contains("\t\t\tline2", lines);

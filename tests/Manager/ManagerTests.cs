@@ -172,13 +172,13 @@ namespace zalvoLix.Tests.Manager
                 Assert.Equal("Demo", Field<TextBox>(dlg, "txtProject").Text);
                 Field<TextBox>(dlg, "txtProject").Text = new string('p', 40);
                 Field<TextBox>(dlg, "txtLocation").Text = "Lab";
-                Field<zalvoLix.Library.Controls.TimeSpanBox>(dlg, "tsbSamplingInterval").Value = TimeSpan.FromSeconds(30);
+                Field<zalvoLix.Library.Controls.TimeSpanBox>(dlg, "tsbSamplingInterval").Value = TimeSpan.FromMinutes(2);
                 Field<Button>(dlg, "cmdStart").PerformClick();
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
             }
             m_List.UtlRescan();
             IUtlDevice started = m_List.Single(d => d.SerialNumber == utl.SerialNumber);
-            Assert.Equal(new object[] { true, new string('p', utl.MaxSizeProject), "Lab", "sim", TimeSpan.FromSeconds(30) },
+            Assert.Equal(new object[] { true, new string('p', utl.MaxSizeProject), "Lab", "sim", TimeSpan.FromMinutes(2) },
                 new object[] { started.IsSampling, started.Project, started.Location, started.Name, started.SamplingInterval });
         }
 
@@ -363,6 +363,10 @@ namespace zalvoLix.Tests.Manager
                 Call(frm, "OnCloseUtlDataset");
                 Assert.DoesNotContain(last, tabs.TabPages.Cast<TabPage>());
                 Assert.Equal(4, tabs.TabCount);
+                // Closing the selected first page shows the page selected next (Mono hides it).
+                tabs.SelectedIndex = 0;
+                Call(frm, "OnCloseUtlDataset");
+                Assert.True(tabs.SelectedTab.Visible);
 
                 // Exit closes every logger.
                 ListUtlDevice list = Field<ListUtlDevice>(frm, "m_ListUtlDevice");
