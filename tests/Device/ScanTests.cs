@@ -50,10 +50,13 @@ namespace zalvoLix.Tests.Device
             ListUtlDevice list = new ListUtlDevice();
             using (Form form = new Form())
             {
+                System.Reflection.FieldInfo handle = typeof(ListUtlDevice).GetField("m_DeviceNotificationHandle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 list.RegisterDeviceEvent(form);
                 list.RegisterDeviceEvent(form);
+                Assert.NotEqual(IntPtr.Zero, handle.GetValue(list));
                 list.UnregisterDeviceEvent();
                 list.UnregisterDeviceEvent();
+                Assert.Equal(IntPtr.Zero, handle.GetValue(list));
             }
             Assert.Empty(list.TraceEntryList);
         }
