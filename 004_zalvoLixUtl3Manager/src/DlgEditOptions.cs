@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
-using zalvoLix.Library.Utilities;
 using zalvoLix.Utl3Lib;
 using zalvoLix.Utl3Manager.Properties;
 
@@ -44,8 +42,7 @@ namespace zalvoLix.Utl3Manager
         {
             lblExample.Text = (m_ExampleObject == null)
                 ? "Example: no UTL-3 logger connected"
-                : "Example: " + Path.Combine(UtlDataset.ToLocalPath(MaskResolver.ResolveMaskedString(Settings.Default.DefaultDirectory, m_ExampleObject)),
-                                             MaskResolver.ResolveMaskedString(Settings.Default.DefaultFilename, m_ExampleObject));
+                : "Example: " + UtlDataset.ResolvePath(m_ExampleObject, Settings.Default.DefaultDirectory, Settings.Default.DefaultFilename, Settings.Default.DefaultFiletype);
         }
 
         private void OnOk(object sender, EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -119,9 +120,8 @@ namespace zalvoLix.Utl3Manager
         /// <returns>The path written.</returns>
         public string Save(string directoryMask, string filenameMask, enmFiletype type)
         {
-            string directory = ToLocalPath(MaskResolver.ResolveMaskedString(directoryMask, this));
-            string filename = MaskResolver.ResolveMaskedString(filenameMask, this);
-            string path = Path.ChangeExtension(Path.Combine(directory, filename), type == enmFiletype.Txt ? ".csv" : "." + type.ToString().ToLower());
+            string path = ResolvePath(this, directoryMask, filenameMask, type);
+            string directory = Path.GetDirectoryName(path);
             if (directory.Length > 0) Directory.CreateDirectory(directory);
 
             switch (type)
@@ -130,7 +130,7 @@ namespace zalvoLix.Utl3Manager
                     GetXml().Save(path);
                     break;
                 case enmFiletype.Txt:
-                    File.WriteAllText(path, GetText());
+                    File.WriteAllText(path, GetText(SampleList));
                     break;
                 default:
                     using (FileStream stream = File.Create(path))
@@ -171,9 +171,20 @@ namespace zalvoLix.Utl3Manager
         }
 
         /// <summary>
+        /// The file the masks resolve to against the object (a dataset or a logger); the type
+        /// decides the extension.
+        /// </summary>
+        internal static string ResolvePath(object source, string directoryMask, string filenameMask, enmFiletype type)
+        {
+            string directory = ToLocalPath(MaskResolver.ResolveMaskedString(directoryMask, source));
+            string filename = MaskResolver.ResolveMaskedString(filenameMask, source);
+            return Path.ChangeExtension(Path.Combine(directory, filename), type == enmFiletype.Txt ? ".csv" : "." + type.ToString().ToLower());
+        }
+
+        /// <summary>
         /// On Unix a Windows path of the settings ("c:\UTL3\...") is taken as one below the home folder.
         /// </summary>
-        internal static string ToLocalPath(string path)
+        private static string ToLocalPath(string path)
         {
             if (Path.DirectorySeparatorChar == '\\') return path;
             path = path.Replace('\\', '/');
@@ -243,16 +254,19 @@ namespace zalvoLix.Utl3Manager
 
         #region Txt
 
+        private const string SAMPLELIST_VERSION = "1.0";
         private const string TIME_FORMAT = "yyyy.MM.dd HH:mm:ss";
 
         /// <summary>
-        /// The layout of the graph's copy: "Key\tValue" lines, "Samples", then "time\tvalue" lines
-        /// with the values in the current unit.
+        /// Writes a header of dataset properties followed by one tab-separated time/value line per
+        /// sample, with the values in the current unit; a missing value gives an empty value
+        /// column. Txt files and the graph's copy use this layout.
         /// </summary>
-        private string GetText()
+        internal string GetText(ICollection<Sample> sampleList)
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat("Version\t{0}\r\n", "1.0");
+            // Version of this text layout, written first so a reader can recognise it.
+            sb.AppendFormat("Version\t{0}\r\n", SAMPLELIST_VERSION);
             sb.AppendFormat("Project\t{0}\r\n", Project);
             sb.AppendFormat("Location\t{0}\r\n", Location);
             sb.AppendFormat("Name\t{0}\r\n", Name);
@@ -264,12 +278,12 @@ namespace zalvoLix.Utl3Manager
             sb.AppendFormat("SamplingEndsAt\t{0:" + TIME_FORMAT + "}\r\n", SamplingEndsAt);
             sb.AppendFormat("SamplingInterval\t{0}\r\n", SamplingInterval);
             sb.AppendFormat("StartDelay\t{0}\r\n", StartDelay);
-            sb.AppendFormat("NumberOfSamples\t{0}\r\n", NumberOfSamples);
+            sb.AppendFormat("NumberOfSamples\t{0}\r\n", sampleList != null ? sampleList.Count : 0);
             sb.AppendFormat("IsRawData\t{0}\r\n", IsRawData);
             sb.Append("Samples\r\n");
-            if (SampleList != null)
+            if (sampleList != null)
             {
-                foreach (Sample sample in SampleList)
+                foreach (Sample sample in sampleList)
                 {
                     sb.AppendFormat("{0:" + TIME_FORMAT + "}\t{1}\r\n", sample.Time, sample.Value);
                 }

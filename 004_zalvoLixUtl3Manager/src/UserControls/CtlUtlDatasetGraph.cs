@@ -17,7 +17,6 @@ namespace zalvoLix.Utl3Manager.UserControls
 {
 	public class CtlUtlDatasetGraph : Control
 	{	private IContainer components = null;
-		private const string SAMPLELIST_VERSION = "1.0";
 
 		public CtlUtlDatasetGraph()
 		{
@@ -764,35 +763,14 @@ namespace zalvoLix.Utl3Manager.UserControls
 		}
 
 		/// <summary>
-		/// Writes a header of dataset properties followed by one tab-separated time/value line per
-		/// sample; a missing value gives an empty value column.
+		/// Puts the dataset's text layout with these samples on the clipboard.
 		/// </summary>
 		private void CopySamplesToClipboard(ICollection<Sample> sampleList)
-		{	StringBuilder sb	= new StringBuilder();
-			// Version of this text layout, written first so a reader can recognise it.
-			sb.AppendFormat("Version\t{0}\r\n",				SAMPLELIST_VERSION);
-			sb.AppendFormat("Project\t{0}\r\n",				m_UtlDataset.Project);
-			sb.AppendFormat("Location\t{0}\r\n",				m_UtlDataset.Location);
-			sb.AppendFormat("Name\t{0}\r\n",					m_UtlDataset.Name);
-			sb.AppendFormat("FirmwareVersion\t{0}\r\n",		m_UtlDataset.FirmwareVersion);
-			sb.AppendFormat("IsVirgin\t{0}\r\n",				m_UtlDataset.IsVirgin);
-			sb.AppendFormat("IsSampling\t{0}\r\n",			m_UtlDataset.IsSampling);
-			sb.AppendFormat("SerialNumber\t{0}\r\n",			m_UtlDataset.SerialNumber);
-			sb.AppendFormat("SamplingStartsAt\t{0:yyyy.MM.dd HH:mm:ss}\r\n",	m_UtlDataset.SamplingStartsAt);
-			sb.AppendFormat("SamplingEndsAt\t{0:yyyy.MM.dd HH:mm:ss}\r\n",		m_UtlDataset.SamplingEndsAt);
-			sb.AppendFormat("SamplingInterval\t{0}\r\n",		m_UtlDataset.SamplingInterval);
-			sb.AppendFormat("StartDelay\t{0}\r\n",			m_UtlDataset.StartDelay);
-			sb.AppendFormat("NumberOfSamples\t{0}\r\n",		sampleList.Count);
-			sb.AppendFormat("IsRawData\t{0}\r\n",				m_UtlDataset.IsRawData);
-			sb.AppendFormat("Samples\r\n");
-			foreach (Sample sampleCurrent in sampleList)
-			{	sb.AppendFormat("{0:yyyy.MM.dd HH:mm:ss}\t{1}\r\n", sampleCurrent.Time, sampleCurrent.Value);
-			}
-
+		{
 			// The clipboard is cleared first so no other formats from an earlier copy stay
 			// alongside the text.
 			Clipboard.Clear();
-			Clipboard.SetText(sb.ToString());
+			Clipboard.SetText(m_UtlDataset.GetText(sampleList));
 		}
 		#endregion
 
