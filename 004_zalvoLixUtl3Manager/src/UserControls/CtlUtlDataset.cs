@@ -305,18 +305,9 @@ namespace zalvoLix.Utl3Manager.UserControls
 			SampleList sampleList	= (m_UtlDataset != null) ? m_UtlDataset.SampleList : null;
 			if ((sampleList == null) || (sampleList.Count == 0)) return;
 
-			float fMin				= float.MaxValue;
-			float fMax				= float.MinValue;
-			foreach (Sample sampleCurrent in sampleList)
-			{	if (sampleCurrent.Value != null)
-				{	fMin			= Math.Min(fMin, sampleCurrent.Value.Value);
-					fMax			= Math.Max(fMax, sampleCurrent.Value.Value);
-				}
-			}
-			if (fMin > fMax)
-			{	fMin				= 0;
-				fMax				= 0;
-			}
+			// Without any value both ends are 0
+			float fMin				= m_UtlDataset.MinSample ?? 0;
+			float fMax				= m_UtlDataset.MaxSample ?? 0;
 			float fMargin			= Math.Max((fMax - fMin) / 20, 0.5F);
 
 			DateTime dateTimeMax	= sampleList.SamplingEndsAt;
