@@ -265,15 +265,12 @@ namespace zalvoLix.Utl3Lib
                 this.RaiseBootloadProgress(recordCount, 0, BootloaderTransmissionState.Started);
                 lock (this.lockPicWinUsb)
                 {
-                    byte[] dst = new byte[10];
                     foreach (byte[] record in records)
                     {
                         byte[] buffer = new byte[1 + record.Length];
                         buffer[0] = CmdWriteHexRecord;
                         record.CopyTo(buffer, 1);
-                        this.picWinUsb.WritePipe(buffer);
-                        int length = this.picWinUsb.ReadPipe(dst);
-                        if (length != 1 || dst[0] != ReplyAccepted)
+                        if (!this.IsAccepted(buffer))
                         {
                             throw new UtlException(string.Format("Record {0} of {1} rejected by the bootloader", currentRecord + 1, recordCount));
                         }
@@ -331,10 +328,7 @@ namespace zalvoLix.Utl3Lib
                     byte[] buffer = new byte[3];
                     buffer[0] = CmdWriteSerialNumber;
                     BitConverter.GetBytes(serNum).CopyTo(buffer, 1);
-                    this.picWinUsb.WritePipe(buffer);
-                    byte[] dst = new byte[10];
-                    int length = this.picWinUsb.ReadPipe(dst);
-                    if (length != 1 || dst[0] != ReplyAccepted)
+                    if (!this.IsAccepted(buffer))
                     {
                         throw new UtlException(string.Format("Serial number {0} not stored by the bootloader", serNum));
                     }
@@ -366,6 +360,16 @@ namespace zalvoLix.Utl3Lib
                 this.traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, exception.Message));
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Sends one packet; true when the bootloader answers with ReplyAccepted alone.
+        /// </summary>
+        private bool IsAccepted(byte[] buffer)
+        {
+            this.picWinUsb.WritePipe(buffer);
+            byte[] dst = new byte[10];
+            return (this.picWinUsb.ReadPipe(dst) == 1) && (dst[0] == ReplyAccepted);
         }
 
         private void RaiseBootloadProgress(int recordCount, int currentRecord, BootloaderTransmissionState state)
