@@ -17,7 +17,6 @@
 #define TIMEBASE 2      /* seconds a time unit lasts */
 #define MAXTEXT 32      /* maxTextLength (<= 99) */
 #define MAXSAMPLES 32000
-#define IMG 0x8000      /* program image kept in bootloader mode */
 
 typedef struct {
     int id, present, fw, boot;          /* fw = 0xMMmm firmware version; boot = bootloader mode */
@@ -26,7 +25,6 @@ typedef struct {
     int sampling, frozen, virgin;       /* frozen = sample count while not sampling */
     char text[3][MAXTEXT + 1];
     unsigned char rep[100]; int replen; /* pending IN data, -1 none */
-    unsigned char img[IMG]; unsigned ext; int complete;
 } Logger;
 
 typedef struct { int used, log, boot; } Conn;
@@ -159,14 +157,14 @@ static void firmware(Logger *l, const unsigned char *m, int len)
         memset(l->text[m[0] - 11], 0, MAXTEXT + 1);
         memcpy(l->text[m[0] - 11], m + 1, len - 1 < MAXTEXT ? len - 1 : MAXTEXT);
         reply(l, m, len); break;
-    case 0x0F: l->boot = 1; l->complete = 0; break;
+    case 0x0F: l->boot = 1; break;
     }
 }
 
 static void bootloader(Logger *l, const unsigned char *m, int len)
 {
     unsigned char p[2], sum = 0;
-    int i, n, addr;
+    int i, n;
     switch (m[0]) {
     case 0x01: p[0] = 0x00; p[1] = 0x81; reply(l, p, 2); break;
     case 0x20: reply(l, &l->serial, 2); break;
@@ -175,12 +173,6 @@ static void bootloader(Logger *l, const unsigned char *m, int len)
         n = len > 1 ? m[1] : -1;
         for (i = 1; i < len; i++) sum += m[i];
         p[0] = len == n + 6 && sum == 0 && (m[4] <= 1 || ((m[4] == 2 || m[4] == 4) && n == 2));
-        if (p[0] && m[4] == 0)
-            for (i = 0, addr = (int)l->ext + (m[2] << 8 | m[3]); i < n; i++)
-                if (addr + i < IMG) l->img[addr + i] = m[5 + i];
-        if (p[0] && m[4] == 1) l->complete = 1;
-        if (p[0] && m[4] == 2) l->ext = (unsigned)(m[5] << 8 | m[6]) << 4;
-        if (p[0] && m[4] == 4) l->ext = (unsigned)(m[5] << 8 | m[6]) << 16;
         reply(l, p, 1); break;
     case 0x23: l->boot = 0; break;
     }
