@@ -693,11 +693,7 @@ namespace zalvoLix.Utl3Manager
       UtlTabPage page = sender as UtlTabPage;
       if (page != null)
       {
-        // Mono throws when the selected last page is removed while it holds the focus, so the
-        // focus goes to the tab control first; and it leaves the page selected next hidden.
-        tcMain.Focus();
-        tcMain.TabPages.Remove(page);
-        tcMain.SelectedTab?.Show();
+        RemoveTabPage(page);
       }
     }
 
@@ -711,9 +707,7 @@ namespace zalvoLix.Utl3Manager
       if (page != null)
       {
         // If no page shows this device, nothing is removed.
-        tcMain.Focus();
-        tcMain.Controls.Remove(page);
-        tcMain.SelectedTab?.Show();
+        RemoveTabPage(page);
       }
     }
 
@@ -783,9 +777,18 @@ namespace zalvoLix.Utl3Manager
     {
       TabPage page = tcMain.SelectedTab;
 
-      tcMain.Focus();
       if (page != null)
-        tcMain.TabPages.Remove(page);
+        RemoveTabPage(page);
+    }
+
+    /// <summary>
+    /// Mono throws when the selected last page is removed while it holds the focus, so the focus
+    /// goes to the tab control first; and it leaves the page selected next hidden.
+    /// </summary>
+    private void RemoveTabPage(TabPage page)
+    {
+      tcMain.Focus();
+      tcMain.TabPages.Remove(page);
       tcMain.SelectedTab?.Show();
     }
 
