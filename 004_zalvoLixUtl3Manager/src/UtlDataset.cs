@@ -120,7 +120,16 @@ namespace zalvoLix.Utl3Manager
         /// <returns>The path written.</returns>
         public string Save(string directoryMask, string filenameMask, enmFiletype type)
         {
-            string path = ResolvePath(this, directoryMask, filenameMask, type);
+            return SaveAs(ResolvePath(this, directoryMask, filenameMask, type), type);
+        }
+
+        /// <summary>
+        /// Writes the dataset to the file chosen; a name without extension gets the type's.
+        /// </summary>
+        /// <returns>The path written.</returns>
+        public string SaveAs(string path, enmFiletype type)
+        {
+            if (!Path.HasExtension(path)) path += Extension(type);
             string directory = Path.GetDirectoryName(path);
             if (directory.Length > 0) Directory.CreateDirectory(directory);
 
@@ -144,7 +153,7 @@ namespace zalvoLix.Utl3Manager
         }
 
         /// <summary>
-        /// Reads a dataset written by Save.
+        /// Reads a dataset written by Save; throws where the file is not one.
         /// </summary>
         public static UtlDataset Open(string path, enmFiletype type)
         {
@@ -178,7 +187,12 @@ namespace zalvoLix.Utl3Manager
         {
             string directory = ToLocalPath(MaskResolver.ResolveMaskedString(directoryMask, source));
             string filename = MaskResolver.ResolveMaskedString(filenameMask, source);
-            return Path.ChangeExtension(Path.Combine(directory, filename), type == enmFiletype.Txt ? ".csv" : "." + type.ToString().ToLower());
+            return Path.ChangeExtension(Path.Combine(directory, filename), Extension(type));
+        }
+
+        private static string Extension(enmFiletype type)
+        {
+            return type == enmFiletype.Txt ? ".csv" : "." + type.ToString().ToLower();
         }
 
         /// <summary>
@@ -259,8 +273,8 @@ namespace zalvoLix.Utl3Manager
 
         /// <summary>
         /// Writes a header of dataset properties followed by one tab-separated time/value line per
-        /// sample, with the values in the current unit; a missing value gives an empty value
-        /// column. Txt files and the graph's copy use this layout.
+        /// sample, with the values in the current unit, which a header line names; a missing value
+        /// gives an empty value column. Txt files and the graph's copy use this layout.
         /// </summary>
         internal string GetText(ICollection<Sample> sampleList)
         {
@@ -280,6 +294,7 @@ namespace zalvoLix.Utl3Manager
             sb.AppendFormat("StartDelay\t{0}\r\n", StartDelay);
             sb.AppendFormat("NumberOfSamples\t{0}\r\n", sampleList != null ? sampleList.Count : 0);
             sb.AppendFormat("IsRawData\t{0}\r\n", IsRawData);
+            sb.AppendFormat("TemperatureUnit\t{0}\r\n", IsRawData ? "(Raw)" : SampleList.TemperatureUnit.ToString());
             sb.Append("Samples\r\n");
             if (sampleList != null)
             {
@@ -294,6 +309,7 @@ namespace zalvoLix.Utl3Manager
         private static UtlDataset FromText(string[] lines)
         {
             UtlDataset dataset = new UtlDataset();
+            string unit = SampleList.TemperatureUnit.ToString();
             int i = 0;
             for (; i < lines.Length && lines[i] != "Samples"; i++)
             {
@@ -312,11 +328,14 @@ namespace zalvoLix.Utl3Manager
                     case "SamplingInterval": dataset.SamplingInterval = TimeSpan.Parse(value, CultureInfo.InvariantCulture); break;
                     case "StartDelay": dataset.StartDelay = TimeSpan.Parse(value, CultureInfo.InvariantCulture); break;
                     case "IsRawData": dataset.IsRawData = bool.Parse(value); break;
+                    case "TemperatureUnit": unit = value; break;
                 }
             }
-            if (i == lines.Length) return dataset;
+            if (lines.Length == 0 || lines[0] != "Version\t" + SAMPLELIST_VERSION || i == lines.Length)
+                throw new FormatException("This file is not a UTL-3 dataset in text layout " + SAMPLELIST_VERSION + ".");
 
-            // Values are in the current unit; they go back to Kelvin as Sample.Value took them out.
+            // Values are in the unit the header names (the current one where it names none); they
+            // go back to Kelvin as Sample.Value took them out.
             SampleList sampleList = new SampleList(dataset.SamplingStartsAt, dataset.SamplingInterval, dataset.IsRawData);
             for (i++; i < lines.Length; i++)
             {
@@ -327,8 +346,8 @@ namespace zalvoLix.Utl3Manager
                 if (float.TryParse(pair[1], out v))
                 {
                     value = v;
-                    if (!dataset.IsRawData && SampleList.TemperatureUnit == enmTemperatureUnit.Celsius) value = v + 273.15f;
-                    if (!dataset.IsRawData && SampleList.TemperatureUnit == enmTemperatureUnit.Fahrenheit) value = (v + 459.67f) * 5 / 9;
+                    if (!dataset.IsRawData && unit == enmTemperatureUnit.Celsius.ToString()) value = v + 273.15f;
+                    if (!dataset.IsRawData && unit == enmTemperatureUnit.Fahrenheit.ToString()) value = (v + 459.67f) * 5 / 9;
                 }
                 sampleList.Add(value);
             }

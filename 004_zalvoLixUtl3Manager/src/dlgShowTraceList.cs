@@ -284,7 +284,9 @@ namespace zalvoLix.Utl3Manager
 
       private void cmdClear_Click(object sender, EventArgs e)
       {
-         // This empties the shared list currently shown, not a copy.
+         // This empties the list currently shown; the general entries shown are a copy, so their
+         // history is emptied as well.
+         if (rbShowGeneralTraceMessages.Checked) TraceHandler.ClearTraceEntryList();
          m_ListTraceEntry?.Clear();
       }
 

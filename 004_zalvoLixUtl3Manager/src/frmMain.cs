@@ -814,8 +814,17 @@ namespace zalvoLix.Utl3Manager
       }
         
 
-      // Load
-      UtlDataset dataset = UtlDataset.Open(ofd.FileName, type);
+      // Load; a file that is not a dataset is told in a message box, as at the command line.
+      UtlDataset dataset;
+      try
+      {
+        dataset = UtlDataset.Open(ofd.FileName, type);
+      }
+      catch (Exception ex)
+      {
+        MessageBox.Show(ex.Message, @"UTL-3 Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        return;
+      }
       // If Open returns null, no tab is added.
       if (dataset == null)
         return;

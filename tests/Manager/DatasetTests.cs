@@ -203,7 +203,7 @@ namespace zalvoLix.Tests.Manager
 		[Fact]
 		public void SaveAsTakesTheTypeFromTheExtension()
 		{
-			foreach (string name in new[] { "a.utl", "b.xml", "c.csv", "d.txt" })
+			foreach (string name in new[] { "a.utl", "b.xml", "c.csv", "d.txt", "e" })
 			{	WhileModal(m_Ctl.SaveDataSetAs, dlg =>
 				{	dlg.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(m_Dir, name);
 					dlg.AcceptButton.PerformClick();
@@ -212,7 +212,8 @@ namespace zalvoLix.Tests.Manager
 			Assert.Equal(5, UtlDataset.Open(Path.Combine(m_Dir, "a.utl"), enmFiletype.Utl).NumberOfSamples);
 			Assert.Contains("<Project>P1</Project>", File.ReadAllText(Path.Combine(m_Dir, "b.xml")));
 			Assert.StartsWith("Version\t1.0", File.ReadAllText(Path.Combine(m_Dir, "c.csv")));
-			Assert.Equal(m_Dataset.Filename, Path.Combine(m_Dir, "d.csv"));
+			Assert.StartsWith("Version\t1.0", File.ReadAllText(Path.Combine(m_Dir, "d.txt")));
+			Assert.Equal(m_Dataset.Filename, Path.Combine(m_Dir, "e.utl"));
 		}
 
 		[Fact]

@@ -98,10 +98,12 @@ namespace zalvoLix.Tests.Manager
 
             // A gap (a sample the logger could not take) goes through each format as well.
             dataset.SampleList.Add((float?)null);
-            SampleList.TemperatureUnit = enmTemperatureUnit.Fahrenheit;
+            // Saved in one unit and read back in another.
             foreach (enmFiletype type in new[] { enmFiletype.Utl, enmFiletype.Xml, enmFiletype.Txt })
             {
+                SampleList.TemperatureUnit = enmTemperatureUnit.Fahrenheit;
                 string path = dataset.Save(m_Dir, "copy.utl", type);
+                SampleList.TemperatureUnit = enmTemperatureUnit.Celsius;
                 Assert.Equal(Path.Combine(m_Dir, type == enmFiletype.Txt ? "copy.csv" : "copy." + type.ToString().ToLower()), path);
                 UtlDataset back = UtlDataset.Open(path, type);
                 Assert.Equal(path, back.Filename);
@@ -224,6 +226,12 @@ namespace zalvoLix.Tests.Manager
                 Assert.NotEmpty(m_List[0].TraceEntryList);
                 Field<Button>(dlg, "cmdClear").PerformClick();
                 Assert.Empty(m_List[0].TraceEntryList);
+                // Cleared general entries stay cleared when shown again.
+                Field<RadioButton>(dlg, "rbShowGeneralTraceMessages").Checked = true;
+                Field<Button>(dlg, "cmdClear").PerformClick();
+                Field<RadioButton>(dlg, "rbShowUsbTraceEntries").Checked = true;
+                Field<RadioButton>(dlg, "rbShowGeneralTraceMessages").Checked = true;
+                Assert.Empty((IEnumerable<TraceEntry>)shown.DataSource);
             }
         }
 
@@ -348,16 +356,27 @@ namespace zalvoLix.Tests.Manager
                 }
 
                 // Load takes the type from the extension (.csv is text); Close takes the tab away.
+                Func<string, Action<Form>> choose = file => dlg =>
+                {
+                    dlg.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    dlg.AcceptButton.PerformClick();
+                };
                 for (int i = 0; i < 2; i++)
                 {
-                    DatasetTests.WhileModal(() => Call(frm, "OnLoadMeasurement"), dlg =>
-                    {
-                        dlg.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = files[i];
-                        dlg.AcceptButton.PerformClick();
-                    });
+                    DatasetTests.WhileModal(() => Call(frm, "OnLoadMeasurement"), choose(files[i]));
                     UtlDataset loaded = ((UtlTabPage)tabs.SelectedTab).UtlDataset;
                     Assert.Equal(new object[] { files[i], ids[i], sets[i].NumberOfSamples }, new object[] { loaded.Filename, loaded.SerialNumber, loaded.NumberOfSamples });
                 }
+                // A file of any type that is not a dataset opens no tab and is told in a message box.
+                List<string> texts = new List<string>();
+                foreach (string junk in new[] { m_Dir + "j.utl", m_Dir + "j.xml", m_Dir + "j.txt" })
+                {
+                    File.WriteAllText(junk, "hello world");
+                    DatasetTests.WhileModal(() => Call(frm, "OnLoadMeasurement"), choose(junk), Answer("OK", texts));
+                    File.Delete(junk);
+                }
+                Assert.Equal(5, tabs.TabCount);
+                Assert.Contains("not a UTL-3 dataset", texts[2]);
                 Array.ForEach(files, File.Delete);
                 TabPage last = tabs.SelectedTab;
                 Call(frm, "OnCloseUtlDataset");

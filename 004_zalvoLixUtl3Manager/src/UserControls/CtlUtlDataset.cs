@@ -134,6 +134,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 			this.linearScale.BaselineWidth = 2;
 			this.linearScale.Name = "linearScale";
 			this.linearScale.TickScalerMain.TickGraph.Color = System.Drawing.Color.LightGray;
+			this.linearScale.TickScalerBigGap.TickGraph.Color = System.Drawing.Color.LightGray;
 			// 
 			// dateTimeScale
 			// 
@@ -260,7 +261,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 					case ".csv":	type = enmFiletype.Txt;	break;
 					default:		type = enmFiletype.Utl;	break;
 				}
-				m_UtlDataset.Save(Path.GetDirectoryName(sfd.FileName), Path.GetFileName(sfd.FileName), type);
+				m_UtlDataset.SaveAs(sfd.FileName, type);
 			}
 		}
 
