@@ -331,7 +331,7 @@ namespace zalvoLix.Utl3Manager
                     case "TemperatureUnit": unit = value; break;
                 }
             }
-            if (lines.Length == 0 || lines[0] != "Version\t" + SAMPLELIST_VERSION || i == lines.Length)
+            if (i == lines.Length || lines[0] != "Version\t" + SAMPLELIST_VERSION)
                 throw new FormatException("This file is not a UTL-3 dataset in text layout " + SAMPLELIST_VERSION + ".");
 
             // Values are in the unit the header names (the current one where it names none); they
