@@ -185,10 +185,16 @@ namespace zalvoLix.Utl3Manager
             // Without a sort there is no saved order; clearing now would empty the list.
             if (!m_IsSorted) return; // fast exit
 
-            // Clear and Add raise list-changed events, so bound controls follow the restore.
+            // Clear and Add raise list-changed events, so bound controls follow the restore. The
+            // copy gives the order of the rows still in the list; rows added after sorting follow.
+            List<T> current = new List<T>(this);
             Clear();
 
             foreach (T item in m_ListOriginal)
+            {
+                if (current.Remove(item)) Add(item);
+            }
+            foreach (T item in current)
             {
                 Add(item);
             }

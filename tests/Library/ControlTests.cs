@@ -93,6 +93,8 @@ namespace zalvoLix.Tests.Library
                 int changed = 0;
                 box.ValueChanged += (s, e) => changed++;
                 Assert.Equal("---", Shown(box));
+                // The typed '.' is the decimal point in a comma culture too.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                 Assert.True(Enter(box, "1.5"));
                 Assert.Equal(TimeSpan.FromMinutes(90), box.Value);
                 Enter(box, "0:37");
@@ -108,6 +110,18 @@ namespace zalvoLix.Tests.Library
                 Assert.Equal(TimeSpan.Zero, box.Value);
                 Assert.False(Enter(box, "abc"));
                 Assert.Equal(6, changed);
+
+                // Leaving the box without an edit keeps the seconds of a seconds step, and a day or
+                // more shown with milliseconds is read back.
+                box.RoundingUnit = enmTimeSpanRoundingUnit.Second;
+                box.RoundingSize = 1;
+                Enter(box, "1:02:03");
+                Assert.True(Enter(box, Shown(box)));
+                Assert.Equal(new TimeSpan(1, 2, 3), box.Value);
+                box.ShowMilliseconds = true;
+                box.Value = new TimeSpan(26, 0, 1);
+                Assert.True(Enter(box, Shown(box)));
+                Assert.Equal(new TimeSpan(26, 0, 1), box.Value);
             }
         }
 

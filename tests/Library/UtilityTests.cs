@@ -48,6 +48,8 @@ namespace zalvoLix.Tests.Library
             var o = new Logger { Name = "Cellar", Serial = 7, Start = new DateTime(2024, 1, 2, 3, 4, 5) };
             Assert.Equal(@"C:\Data\Cellar\007_20240102-0304_.utl",
                          MaskResolver.ResolveMaskedString(@"C:\Data\{Name}\{Serial:D3}_{Start:yyyyMMdd-HHmm}_{Unknown}.utl", o));
+            // A property without a value gives an empty text.
+            Assert.Equal("_7", MaskResolver.ResolveMaskedString("{Name}_{Serial}", new Logger { Serial = 7 }));
         }
 
         [Fact]
@@ -140,16 +142,23 @@ namespace zalvoLix.Tests.Library
         [Fact]
         public void SortableBindingList_SortsAndRestoresOriginalOrder()
         {
-            var list = new SortableBindingList<Row>(new[] { "b", "c", "a" }.Select(s => new Row { Name = s }));
-            PropertyDescriptor name = TypeDescriptor.GetProperties(typeof(Row))["Name"];
-            list.ApplySort(name, ListSortDirection.Descending);
-            Assert.Equal("cba", string.Concat(list.Select(r => r.Name)));
-            list.ApplySort(name, ListSortDirection.Ascending);
-            Assert.Equal("abc", string.Concat(list.Select(r => r.Name)));
-            Assert.True(((IBindingList)list).IsSorted);
-            ((IBindingList)list).RemoveSort();
-            Assert.Equal("bca", string.Concat(list.Select(r => r.Name)));
-            Assert.False(((IBindingList)list).IsSorted);
+            // The library's list and the Manager's own one.
+            foreach (BindingList<Row> list in new BindingList<Row>[] { new SortableBindingList<Row>(), new zalvoLix.Utl3Manager.SortableBindingList<Row>() })
+            {
+                foreach (string s in new[] { "b", "c", "a" }) list.Add(new Row { Name = s });
+                PropertyDescriptor name = TypeDescriptor.GetProperties(typeof(Row))["Name"];
+                ((IBindingList)list).ApplySort(name, ListSortDirection.Descending);
+                Assert.Equal("cba", string.Concat(list.Select(r => r.Name)));
+                ((IBindingList)list).ApplySort(name, ListSortDirection.Ascending);
+                Assert.Equal("abc", string.Concat(list.Select(r => r.Name)));
+                Assert.True(((IBindingList)list).IsSorted);
+                // Rows added and removed while sorted stay added and removed.
+                list.Add(new Row { Name = "d" });
+                list.Remove(list.Single(r => r.Name == "c"));
+                ((IBindingList)list).RemoveSort();
+                Assert.Equal("bad", string.Concat(list.Select(r => r.Name)));
+                Assert.False(((IBindingList)list).IsSorted);
+            }
         }
 
         [Fact]

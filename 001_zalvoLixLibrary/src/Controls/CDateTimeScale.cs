@@ -99,27 +99,27 @@ namespace zalvoLix.Library.Controls
         CScaleBase scale = new CScaleMinute();
         // Each level that changes triggers a full recalculation, so any one level can alter the
         // shared layout.
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleMinute] = scale;
 
         scale = new CScaleHour();
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleHour] = scale;
         
         scale = new CScaleDay();
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleDay] = scale;
         
         scale = new CScaleWeek();
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleWeek] = scale;
         
         scale = new CScaleMonth();
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleMonth] = scale;
         
         scale = new CScaleYear();
-        scale.ScaleChanged += new EventHandler((s1, e1) => { UpdateScales(); });
+        scale.ScaleChanged += new EventHandler(OnScaleChanged);
         m_arrScales[cIndexScaleYear] = scale;
       }
       catch (Exception exception)
@@ -472,6 +472,11 @@ namespace zalvoLix.Library.Controls
 
     #region UpdateScales / OnPaint / Dispose
 
+    private void OnScaleChanged(object sender, EventArgs e)
+    {
+      UpdateScales();
+    }
+
     /// <summary>
     /// Sets the pixel range from padding and orientation, passes it on to every level, recalculates
     /// the factor and then raises DateTimeScaleChanged.
@@ -584,15 +589,15 @@ namespace zalvoLix.Library.Controls
     }
 
     /// <summary>
-    /// These lambdas are new delegate instances, so the -= does not remove the handlers added in
-    /// the constructor.
+    /// Detaches the handler added in the constructor, so scales kept elsewhere no longer update
+    /// this control.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
       if (m_arrScales != null)
       {
         foreach (CScaleBase scale in m_arrScales)
-          scale.ScaleChanged -= new EventHandler((s1, e1) => { UpdateScales(); });
+          scale.ScaleChanged -= new EventHandler(OnScaleChanged);
       }
  
       if (disposing && (components != null))

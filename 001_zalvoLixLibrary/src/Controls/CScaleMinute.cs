@@ -153,8 +153,9 @@ namespace zalvoLix.Library.Controls
             }
             catch (Exception ex)
             {
-                // The exception is only traced, so m_arrTicks can still hold the ticks of the
+                // The exception is traced and no ticks are drawn, rather than the ticks of the
                 // previous range.
+                m_arrTicks = null;
                 TraceHandler.DateTimeTrace(enmMessageSeverity.Error, ex);
             }
         }

@@ -5,6 +5,7 @@ using Ex = System.Exception;
 using zalvoLix.Library.Utilities;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 
 namespace zalvoLix.Library.Controls
@@ -264,6 +265,8 @@ namespace zalvoLix.Library.Controls
 		{
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
+			// Keys go to the inner text box, so its key presses are filtered here.
+			txt.KeyPress += (s, e) => OnKeyPress(e);
 
 			// Add any initialization after the InitializeComponent() call.
 			// Default values
@@ -330,11 +333,13 @@ namespace zalvoLix.Library.Controls
 			// Auf- Ab-runden in Abhängigkeit vom Typ
 			if (_RoundingType != enmTimeSpanRoundingType.CutOff) {
 				// Only a remainder strictly above half a step rounds up. With a 5-minute step,
-				// 2:30 stays at zero and 2:31 goes to 5:00. Rounding up can also carry the value
-				// past maxValue.
+				// 2:30 stays at zero and 2:31 goes to 5:00.
 				if (rest > (_RoundingTicks / 2))
 					_TimeSpan = TimeSpan.FromTicks(_TimeSpan.Ticks + _RoundingTicks);
 			}
+			// Rounding may step past a limit; one step back brings it inside.
+			if (_TimeSpan < _minValue) _TimeSpan = TimeSpan.FromTicks(_TimeSpan.Ticks + _RoundingTicks);
+			if (_TimeSpan > _maxValue) _TimeSpan = TimeSpan.FromTicks(_TimeSpan.Ticks - _RoundingTicks);
 		}
 
 		private void FormatValue()
@@ -369,11 +374,13 @@ namespace zalvoLix.Library.Controls
 					b.AppendFormat("{0:00}:{1:00}", hours, minutes);
 				}
 
-				if (_ShowSeconds) {
+				// A rounding unit finer than minutes keeps seconds (or milliseconds), so they are
+				// shown then too and re-reading the text does not drop them.
+				if (_ShowSeconds || _RoundingUnit == enmTimeSpanRoundingUnit.Second || _RoundingUnit == enmTimeSpanRoundingUnit.Millisecond) {
 					b.AppendFormat(":{0:00}", _TimeSpan.Seconds);
 				}
 
-				if (_ShowMilliseconds) {
+				if (_ShowMilliseconds || _RoundingUnit == enmTimeSpanRoundingUnit.Millisecond) {
 					b.AppendFormat(".{0:000}", _TimeSpan.Milliseconds);
 				}
 			}
@@ -400,12 +407,14 @@ namespace zalvoLix.Library.Controls
 						_TimeSpan = ts;
 					} else {
 						string[] v = val.Split(':');
-						int hours, minutes, seconds;
+						int hours, minutes;
+						double seconds;
 						switch (v.Length) {
 						case 3:
 							hours = StringToHour(v[0]);
 							minutes = int.Parse(v[1]);
-							seconds = int.Parse(v[2]);
+							// Seconds may carry the milliseconds written after a dot, e.g. "26:00:00.500".
+							seconds = double.Parse(v[2], CultureInfo.InvariantCulture);
 							break;
 						case 2:
 							hours = StringToHour(v[0]);
@@ -418,7 +427,7 @@ namespace zalvoLix.Library.Controls
 							seconds = 0;
 							break;
 						}
-						_TimeSpan = new TimeSpan(hours, minutes, seconds);
+						_TimeSpan = new TimeSpan(hours, minutes, 0) + TimeSpan.FromSeconds(seconds);
 					}
 				} else {
 					if (val == _ZeroReplacement) {
@@ -429,9 +438,9 @@ namespace zalvoLix.Library.Controls
 						_TimeSpan = _maxValue;
 					} else {
 						// Plain numbers are read in DefaultUnit and may be fractional. With Hour,
-						// "1.5" gives 01:30. double.Parse uses the current culture's decimal
-						// separator.
-						double num = double.Parse(val);
+						// "1.5" gives 01:30. The decimal point is the '.' that may be typed, whatever
+						// the culture.
+						double num = double.Parse(val, CultureInfo.InvariantCulture);
 						switch (_DefaultUnit) {
 						case enmTimeSpanDefaultUnit.Millisecond:
 							_TimeSpan = TimeSpan.FromMilliseconds(num);
@@ -495,8 +504,8 @@ namespace zalvoLix.Library.Controls
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			base.OnKeyPress(e);
-			// Only digits, '.' and ':' may be typed.
-			if ("0123456789.:".IndexOf(e.KeyChar) == -1)
+			// Only digits, '.' and ':' may be typed, and backspace deletes.
+			if ("0123456789.:\b".IndexOf(e.KeyChar) == -1)
 				e.Handled = true;
 		}
 

@@ -113,7 +113,8 @@ namespace zalvoLix.Library.Controls
 
 		private void onLeave(object sender, System.EventArgs e)
 		{
-			this.DialogResult=DialogResult.Cancel;
+			// The popup also loses activation as it closes; a time picked before stays picked.
+			if (this.DialogResult==DialogResult.None) this.DialogResult=DialogResult.Cancel;
 		}
 
 		private void onSelectedIndexChanged(object sender, System.EventArgs e)
@@ -176,7 +177,7 @@ namespace zalvoLix.Library.Controls
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "lstSelectTime";
-			this.Leave += new System.EventHandler(this.onLeave);
+			this.Deactivate += new System.EventHandler(this.onLeave);
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.onKeyDown);
 			this.ResumeLayout(false);
 

@@ -222,10 +222,12 @@ namespace zalvoLix.Library.Sortables
             // point.
             if (!m_IsSorted) return;
 
-            // Clear and base.Add each raise list events. Items added or removed after sorting are
-            // lost, because only the snapshot is restored.
+            // Clear and base.Add each raise list events. The snapshot gives the order of the items
+            // still in the list; items added after sorting follow them.
+            List<T> current = new List<T>(this);
             Clear();
-            foreach (T item in m_ListOriginal) base.Add(item);
+            foreach (T item in m_ListOriginal) if (current.Remove(item)) base.Add(item);
+            foreach (T item in current) base.Add(item);
             m_ListOriginal.Clear();
 
             m_SortProperty = null;

@@ -185,6 +185,7 @@ namespace zalvoLix.Library.Traceing
 					// parts can change between writes.
 					string filename = GetTraceFilename();
 					if (!string.IsNullOrEmpty(filename))
+						lock (s_LockFile)
 						using (StreamWriter writer = new StreamWriter(filename, true))
 						{
 							writer.WriteLine();
@@ -545,10 +546,12 @@ namespace zalvoLix.Library.Traceing
 				}
 
 
-				SmtpClient smtpClient = new SmtpClient();
-				smtpClient.Host = s_MailHost;
-				smtpClient.Port = s_MailPort;
-				smtpClient.Send(mailMessage);
+				using (SmtpClient smtpClient = new SmtpClient())
+				{
+					smtpClient.Host = s_MailHost;
+					smtpClient.Port = s_MailPort;
+					smtpClient.Send(mailMessage);
+				}
 
 
 				if (traceEntry.Exception is FinalException) ((FinalException)traceEntry.Exception).IsProcessed_Mail = true;
@@ -646,9 +649,9 @@ namespace zalvoLix.Library.Traceing
 				case enmMessageSeverity.Error:
 					return MessageBoxIcon.Hand;
 				case enmMessageSeverity.Fatal:
-					return MessageBoxIcon.Exclamation;
-				default:
 					return MessageBoxIcon.Hand;
+				default:
+					return MessageBoxIcon.Information;
 			}
 		}
 

@@ -68,10 +68,10 @@ namespace zalvoLix.Library.Utilities
 
                 object propertyValue = pd.GetValue(o);
                 // A format on a value that is not IFormattable is ignored and plain ToString is
-                // used. A null property value throws on ToString.
+                // used. A null property value gives an empty text.
                 if (string.IsNullOrEmpty(format) || false == (propertyValue is IFormattable))
                 {
-                    sb.Replace(masked, propertyValue.ToString());
+                    sb.Replace(masked, Convert.ToString(propertyValue));
                 }
                 else
                 {

@@ -378,9 +378,10 @@ namespace zalvoLix.Library.Utilities
                 return null;
             }
 
-            // Try to converter the inner XML from the node..
+            // Try to converter the inner XML from the node; samples are written with a decimal
+            // point in every culture.
             float result;
-            if (float.TryParse(xChild.InnerText, out result))
+            if (float.TryParse(xChild.InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 return result;
             }
