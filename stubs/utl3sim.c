@@ -265,7 +265,7 @@ int WinUsb_Free(void *h) { return 1; }
 
 int WinUsb_QueryDeviceInformation(void *h, unsigned type, unsigned *len, unsigned char *buf)
 {
-    *buf = 1;   /* full speed */
+    *buf = 2;   /* FullSpeed (low 1, full 2, high 3) */
     *len = 1;
     return 1;
 }

@@ -242,17 +242,17 @@ namespace zalvoLix.Utl3Lib
             Success = WinUsb_QueryDeviceInformation(m_hWinUsb, DEVICE_SPEED, ref BufferLength, ref UsbSpeed);
             if (!Success) throw new PicWinUsbException("Step 3 failed: WinUsb_QueryDeviceInformation", devicePath);
 
-            // 0 is low, 1 is full and 2 is high speed; any other value is kept as Undefined
-            // instead of failing the open.
+            // WinUSB reports 1 for low, 2 for full and 3 for high speed; any other value is kept as
+            // Undefined instead of failing the open.
             switch (UsbSpeed)
             {
-               case 0x00:
+               case 0x01:
                   Speed = enmUsbDeviceSpeed.Low;
                   break;
-               case 0x01:
+               case 0x02:
                   Speed = enmUsbDeviceSpeed.Full;
                   break;
-               case 0x02:
+               case 0x03:
                   Speed = enmUsbDeviceSpeed.High;
                   break;
                default:

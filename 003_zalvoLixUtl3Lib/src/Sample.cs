@@ -1,5 +1,5 @@
 using System;
-
+using System.Globalization;
 using System.Xml;
 
 namespace zalvoLix.Utl3Lib
@@ -121,9 +121,9 @@ namespace zalvoLix.Utl3Lib
          xmlSample.AppendChild(xmlTime);
 
          XmlElement xmlValue = xDoc.CreateElement("Value");
-         // Converted to the current unit with the current culture's decimal separator; a missing
-         // value is written as the text "null".
-         xmlValue.InnerText = (SampleValue.HasValue) ? Value.ToString() : "null";
+         // Converted to the current unit, which SampleList.GetXml writes beside the samples, with
+         // a decimal point in every culture; a missing value is written as the text "null".
+         xmlValue.InnerText = (SampleValue.HasValue) ? Value.Value.ToString(CultureInfo.InvariantCulture) : "null";
          xmlSample.AppendChild(xmlValue);
 
          return xmlSample;

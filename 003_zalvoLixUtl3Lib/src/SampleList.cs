@@ -161,11 +161,12 @@ namespace zalvoLix.Utl3Lib
             // - they appear in the list in increasing order of time
             // Hence the index is computed directly from the timestamp.
             int index = (int)((sample.Time - m_FirstSampleAt).Ticks/m_SamplingInterval.Ticks);
-            // The index comes from truncating integer division of the time offset by the interval.
-            // A time before the first sample gives a negative index and is rejected here. The
-            // value must also match; two null values count as equal.
+            // The index comes from truncating integer division of the time offset by the interval,
+            // so the time must also be that slot's own time. The value must also match; two null
+            // values count as equal.
             if ((index >= 0)                // found
                 && (index < m_listValue.Count)
+                && (SampleTime(index) == sample.Time)
                 && (m_listValue[index] == sample.SampleValue)
                 )
             {

@@ -24,13 +24,14 @@ namespace zalvoLix.Utl3Lib
         public static List<string> FindConnectedUsbDevices(Guid interfaceGuid)
         {
            SP_DEVICE_INTERFACE_DATA spDeviceInterfaceData = new SP_DEVICE_INTERFACE_DATA();
+           IntPtr pDeviceInfoSet = IntPtr.Zero;
 
            try
            {
               List<string> DevicePaths = new List<string>();
 
               // Now retrieve a pointer to the device information record for the device we're looking for.
-              IntPtr pDeviceInfoSet = DeviceInterfaceImports.SetupDiGetClassDevs(ref interfaceGuid, null, IntPtr.Zero, DeviceInterfaceImports.DIGCF_DEVICEINTERFACE | DeviceInterfaceImports.DIGCF_PRESENT);
+              pDeviceInfoSet = DeviceInterfaceImports.SetupDiGetClassDevs(ref interfaceGuid, null, IntPtr.Zero, DeviceInterfaceImports.DIGCF_DEVICEINTERFACE | DeviceInterfaceImports.DIGCF_PRESENT);
 
               uint MemberIndex = 0;
               spDeviceInterfaceData.cbSize = Marshal.SizeOf(spDeviceInterfaceData);
@@ -71,8 +72,7 @@ namespace zalvoLix.Utl3Lib
                      out RequiredSize,
                      IntPtr.Zero);
 
-                 // A single failing interface aborts the whole scan, and the info set is not
-                 // destroyed on that path.
+                 // A single failing interface aborts the whole scan.
                  if (!Result) throw new UtlException("SetupDiGetDeviceInterfaceDetail failed");
 
                  // Add the path of the interface detail data and the path to the internalList
@@ -81,9 +81,6 @@ namespace zalvoLix.Utl3Lib
                  ++MemberIndex;
               }
 
-              // Clean up the SetupDiGetClassDevs handle.
-              DeviceInterfaceImports.SetupDiDestroyDeviceInfoList(pDeviceInfoSet);
-                
               return DevicePaths;
            }
            catch (Exception Exc)
@@ -91,6 +88,11 @@ namespace zalvoLix.Utl3Lib
               // The failure is traced and then rethrown, so the caller still sees it.
               Trace.WriteLine(string.Format("UsbEnumerator: {0} occured, Message={1}", Exc.GetType(), Exc.Message));
               throw;
+           }
+           finally
+           {
+              // Clean up the SetupDiGetClassDevs handle, also when the scan fails.
+              DeviceInterfaceImports.SetupDiDestroyDeviceInfoList(pDeviceInfoSet);
            }
         }
     }

@@ -32,8 +32,8 @@ namespace zalvoLix.Tests.Device
         {
             IUtlDevice utl = Plug("2.00 500");
             Assert.True(utl.Refresh());
-            Assert.Equal(new object[] { "Demo", "Room " + utl.SerialNumber, "sim", 500, 32, TimeSpan.FromMinutes(1), false, true },
-                new object[] { utl.Project, utl.Location, utl.Name, utl.NumberOfSamples, utl.MaxSizeProject, utl.SamplingInterval, utl.IsSampling, utl.IsOnline });
+            Assert.Equal(new object[] { "Demo", "Room " + utl.SerialNumber, "sim", 500, 32, TimeSpan.FromMinutes(1), false, true, enmUsbDeviceSpeed.Full },
+                new object[] { utl.Project, utl.Location, utl.Name, utl.NumberOfSamples, utl.MaxSizeProject, utl.SamplingInterval, utl.IsSampling, utl.IsOnline, utl.DeviceSpeed });
             InRange(288, 299, utl.RefreshCurrentSample());
             enmTemperatureUnit unit = SampleList.TemperatureUnit;
             try
@@ -101,6 +101,10 @@ namespace zalvoLix.Tests.Device
             Thread.Sleep(4100);
             utl.Refresh();
             Assert.Equal(new object[] { false, count }, new object[] { utl.IsSampling, utl.NumberOfSamples });
+
+            // A first sample further ahead than the delay field holds is sent as its longest delay.
+            utl.StartSampling("Project", "Location", "Operator", DateTime.Now.AddHours(20), TimeSpan.FromSeconds(4));
+            Assert.Equal(TimeSpan.FromSeconds(32767 * 2), utl.StartDelay);
         }
 
         [Fact]

@@ -43,7 +43,11 @@ namespace zalvoLix.Tests.Device
             SampleList list = ReadWithGap(40);
             XmlDocument doc = new XmlDocument();
             XmlNode node = null;
+            // Written in a comma culture, read in another one.
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             InUnit(enmTemperatureUnit.Fahrenheit, () => node = list.GetXml(doc, "SampleList"));
+            Thread.CurrentThread.CurrentCulture = culture;
             SampleList back = new SampleList(list.SamplingStartsAt, list.SamplingInterval, node);
             Assert.Equal(list.Count, back.Count);
             Assert.Null(back[1].SampleValue);
@@ -52,6 +56,18 @@ namespace zalvoLix.Tests.Device
                 Assert.Equal(list[i].Time, back[i].Time);
                 Assert.Equal(list[i].SampleValue ?? 0, back[i].SampleValue ?? 0, 0.01);
             }
+        }
+
+        [Fact]
+        public void ContainsAndRemoveTakeOnlyASampleAtItsOwnTime()
+        {
+            SampleList list = new SampleList(new DateTime(2024, 1, 1), TimeSpan.FromMinutes(1), false);
+            list.Add(293f);
+            list.Add(294f);
+            Assert.False(list.Contains(new Sample(list[0].Time.AddSeconds(-30), 293f, false)));
+            Assert.False(list.Remove(new Sample(list[1].Time.AddSeconds(30), 294f, false)));
+            Assert.True(list.Remove(list[1]));
+            Assert.Equal(1, list.Count);
         }
 
         [Fact]

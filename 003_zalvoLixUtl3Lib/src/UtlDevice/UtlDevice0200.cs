@@ -566,10 +566,10 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 BitConverter.GetBytes(steinhartHartB).CopyTo(buffer, 7);
                 BitConverter.GetBytes(steinhartHartC).CopyTo(buffer, 11);
                 buffer[15] = (byte)offsetQuarz;
-                // The offset is sent in hundredths, rounded away from zero. For example, 0.257
-                // becomes 25.7 + 0.5 = 26.2, which is sent as 26 and reads back as 0.26. The
-                // read-back as sbyte / 100 covers -1.28 to 1.27.
-                buffer[0x10] = (byte)((offsetTemp * 100f) + ((offsetTemp < 0f) ? -0.5f : 0.5f));
+                // The offset is sent in hundredths, rounded away from zero, as a two's-complement
+                // byte. For example, 0.257 becomes 25.7 + 0.5 = 26.2, which is sent as 26 and reads
+                // back as 0.26. The read-back as sbyte / 100 covers -1.28 to 1.27.
+                buffer[0x10] = (byte)(sbyte)((offsetTemp * 100f) + ((offsetTemp < 0f) ? -0.5f : 0.5f));
 
                 lock (this.lockPicWinUsb)
                 {
@@ -888,9 +888,9 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 // timeBase 10 and second 37 this gives 3; at second 40 it gives 10, not 0.
                 byte num3 = (byte)(this.timeBase - (DateTime.Now.Second % this.timeBase));
 
-                // The delay to the first sample in timeBase units. The cast to short happens
-                // before the clamp, so delays above 32767 units wrap and can end up clamped to 0.
-                short num4 = (short)((firstSampleAt - DateTime.Now).Ticks / 0x989680L / ((long)this.timeBase));
+                // The delay to the first sample in timeBase units. It is kept within the Int16 range
+                // before the cast, so a delay above 32767 units is sent as 32767 instead of wrapping.
+                short num4 = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, (firstSampleAt - DateTime.Now).Ticks / 0x989680L / ((long)this.timeBase)));
                 if (num4 < 0L)
                 {
                     num4 = 0;

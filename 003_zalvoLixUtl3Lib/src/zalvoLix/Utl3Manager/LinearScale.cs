@@ -266,6 +266,7 @@ namespace zalvoLix.Utl3Manager
                 pe.Graphics.RotateTransform(270);
                 pe.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
                 pe.Graphics.DrawString(m_Caption, Font, Brushes.Black, srcRectangle, strFormat);
+                strFormat.Dispose();
             }
             catch ( Exception ex )
             {
