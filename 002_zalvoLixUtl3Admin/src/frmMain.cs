@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
+using zalvoLix.Library.Traceing;
 using zalvoLix.Utl3Lib;
 using zalvoLix.Utl3Lib.UtlDevice;
 using zalvoLix.Utl3Admin.Properties;
@@ -62,8 +63,8 @@ namespace zalvoLix.Utl3Admin
 
         protected override void WndProc(ref Message m)
         {
-            // Exceptions from a rescan or default handling are traced and swallowed so message
-            // processing continues.
+            // Exceptions from a rescan or default handling go to the trace list, where the user
+            // sees them, and message processing continues.
             try
             {
                 // The setting is read on every message, so the menu toggle applies at once; any
@@ -77,7 +78,7 @@ namespace zalvoLix.Utl3Admin
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex.Message);
+                TraceHandler.DateTimeTrace(enmMessageSeverity.Error, ex);
             }
         }
 

@@ -8,6 +8,7 @@ using System.Diagnostics;
 
 using System.ComponentModel;
 
+using zalvoLix.Library.Traceing;
 using zalvoLix.Utl3Lib;
 using zalvoLix.Utl3Lib.UtlDevice;
 
@@ -518,7 +519,8 @@ namespace zalvoLix.Utl3Manager
       }
       catch(Exception e)
       {
-        System.Diagnostics.Trace.WriteLine(e.Message);
+        // The trace list shows the user what failed; message processing continues.
+        TraceHandler.DateTimeTrace(enmMessageSeverity.Error, e);
       }
     }
 

@@ -125,6 +125,12 @@ namespace zalvoLix.Tests.Manager
 			float y = Graph.Height - Graph.Padding.Bottom - (21 - LinearScale.MinValue) * (Graph.Height - Graph.Padding.Vertical) / (LinearScale.MaxValue - LinearScale.MinValue);
 			Mouse("OnMouseDown", X(s_Start.AddMinutes(1)), (int) Math.Round(y));
 			Assert.Equal(new[] { s_Start.AddMinutes(1) }, Graph.SelectedSampleList.Select(s => s.Time));
+			// A click on a graph without scales and samples picks nothing.
+			using (CtlUtlDatasetGraph empty = new CtlUtlDatasetGraph())
+			{	empty.SetLeftButtonMode(enmLeftButtonMode.SelectSampleSingle);
+				typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(empty, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+				Assert.Null(empty.SelectedSampleList);
+			}
 		}
 
 		[Fact]

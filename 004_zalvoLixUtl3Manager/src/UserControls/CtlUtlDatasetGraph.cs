@@ -373,7 +373,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 
 					// A click picks anything within 2 pixels either way; pixels are turned back
 					// into time with the inverse of the X mapping set up in OnPaint, so nothing
-					// can be picked before the first paint.
+					// is picked before the first paint or without samples.
+					if ((m_DateTimeScale == null) || (m_xm == 0) || (m_UtlDataset == null) || (m_UtlDataset.SampleList == null)) return;
 					DateTime dMin			= m_DateTimeScale.minDateTime + TimeSpan.FromSeconds((iX - 2 - m_xa) / m_xm);
 					DateTime dMax			= m_DateTimeScale.minDateTime + TimeSpan.FromSeconds((iX + 2 - m_xa) / m_xm);
 					// Y is inverted: the lower screen edge (iY + 2) gives the smaller value
@@ -515,9 +516,6 @@ namespace zalvoLix.Utl3Manager.UserControls
 								((ISupportInitialize) m_LinearScale).EndInit();
 							}
 						}
-						// Runs for every rectangle-mode release, including a plain click with zero
-						// size, so the saved graphics and bitmap are always released.
-						TidyUpSelectionRectangle();
 						// Ctrl is forgotten after a rectangle so the next selection starts a new
 						// list unless Ctrl is pressed again.
 						m_KeyDownControl = false;
@@ -527,6 +525,13 @@ namespace zalvoLix.Utl3Manager.UserControls
 			catch (Exception ex)
 			{
 				TraceHandler.DateTimeTrace(enmMessageSeverity.Error, ex);
+			}
+			finally
+			{
+				// Runs for every left release, including a plain click with zero size, a selection
+				// without samples and a failure, so the saved graphics and bitmap are always
+				// released.
+				if (e.Button == MouseButtons.Left) TidyUpSelectionRectangle();
 			}
 		}
 
