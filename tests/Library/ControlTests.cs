@@ -82,6 +82,14 @@ namespace zalvoLix.Tests.Library
                 Assert.Equal(2.5f, box.Value);
                 box.Format = "0.0";
                 Assert.Equal("2.5", box.Text);
+
+                // In a comma culture the comma is the decimal separator that may be typed.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var key = new KeyPressEventArgs(',');
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { key });
+                Assert.False(key.Handled);
+                Enter(box, "-2,5");
+                Assert.Equal(-2.5f, box.Value);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using zalvoLix.Library.Utilities;
 
@@ -208,12 +209,12 @@ namespace zalvoLix.Library.Controls
 			base.OnKeyPress (e);
 			if (m_minValue >=0 ) 
 			{
-				// Decimal point and exponent letters are allowed so that values like 1.5e3 can be
-				// typed.
-				if ("0123456789.eE\b".IndexOf(e.KeyChar)==-1) e.Handled=true;
+				// The culture's decimal separator, which parsing and formatting use, and exponent
+				// letters are allowed so that values like 1.5e3 can be typed.
+				if (("0123456789eE\b" + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).IndexOf(e.KeyChar)==-1) e.Handled=true;
 			} else 
 			{
-				if ("-0123456789.eE\b".IndexOf(e.KeyChar)==-1) e.Handled=true;
+				if (("-0123456789eE\b" + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).IndexOf(e.KeyChar)==-1) e.Handled=true;
 			}
 		}
 		
