@@ -504,8 +504,9 @@ namespace zalvoLix.Library.Controls
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			base.OnKeyPress(e);
-			// Only digits, '.' and ':' may be typed, and backspace deletes.
-			if ("0123456789.:\b".IndexOf(e.KeyChar) == -1)
+			// Only digits, '.' and ':' may be typed; control keys such as backspace and the
+			// clipboard keys pass.
+			if (!char.IsControl(e.KeyChar) && "0123456789.:".IndexOf(e.KeyChar) == -1)
 				e.Handled = true;
 		}
 
