@@ -226,12 +226,12 @@ namespace zalvoLix.Library
 					this.m_IsProcessed_User = false;
 					// A Class of 11 or less gives Warning, 12 to 18 gives Error, and 19 or higher
 					// gives Fatal.
-					if (SQLAusnahme.Class <= 11)
+					if (SQLAusnahme.Class <= Constant.SqlErrorClass_User)
 					{
 						this.m_Severity = enmMessageSeverity.Warning;
 					}
 					else
-						if (SQLAusnahme.Class > 11 && SQLAusnahme.Class < 19)
+						if (SQLAusnahme.Class > Constant.SqlErrorClass_User && SQLAusnahme.Class < Constant.SqlErrorClass_Fatal)
 						{
 							this.m_Severity = enmMessageSeverity.Error;
 						}
@@ -287,11 +287,10 @@ namespace zalvoLix.Library
 
 				// Only the last dotted segment of the type name is kept, so namespaces are dropped
 				// and nested types still show "Outer+Inner".
-				string[] sType = tCaller.FullName.Split( '.' );
-				string AssemblyFullName = sType[sType.Length - 1];
+				string[] typeNameParts = tCaller.FullName.Split( '.' );
+				string shortClassName = typeNameParts[typeNameParts.Length - 1];
 
-				string ClassAndMethodName = string.Format( "{0}.{1}", AssemblyFullName, mbCaller.Name );
-				return (ClassAndMethodName);
+				return string.Format( "{0}.{1}", shortClassName, mbCaller.Name );
 			}
 			#endregion
 		}

@@ -706,8 +706,8 @@ namespace zalvoLix.Library.Traceing
 
 			Type type = mBase.ReflectedType;
 			string fullClassName = type.FullName;
-			string[] className = fullClassName.Split('.');
-			string shortClassName = className[className.Length - 1];
+			string[] typeNameParts = fullClassName.Split('.');
+			string shortClassName = typeNameParts[typeNameParts.Length - 1];
 
 			return string.Format("{0}.{1}", shortClassName, mBase.Name);
 		}

@@ -36,8 +36,7 @@ namespace zalvoLix.Library.Utilities
         /// major and minor values has been installed.</returns>
         public static bool IsFrameworkInstalled(int major, int minor)
         {
-            List<Version> listVersions = GetFrameworkVersions();
-            foreach(Version selected in listVersions)
+            foreach(Version selected in GetFrameworkVersions())
                 if (selected.Major == major && selected.Minor == minor)
                     return true;
             return false;
@@ -100,12 +99,12 @@ namespace zalvoLix.Library.Utilities
                 string srcDir = Path.Combine(baseDir.Substring(0, lastIndex), "Microsoft.NET\\Framework");
                 string[] srcFolders = Directory.GetDirectories(srcDir, "v*.*", SearchOption.TopDirectoryOnly);
 
-                foreach (string srcDet in srcFolders)
+                foreach (string srcFolder in srcFolders)
                 {
-                    lastIndex = srcDet.LastIndexOf(Path.DirectorySeparatorChar);
+                    lastIndex = srcFolder.LastIndexOf(Path.DirectorySeparatorChar);
                     // Skips the separator and the leading 'v', e.g. "v4.0.30319" gives "4", "0",
                     // "30319".
-                    string[] strVersions = srcDet.Substring(lastIndex + 2).Split('.');
+                    string[] strVersions = srcFolder.Substring(lastIndex + 2).Split('.');
 
                     try
                     {
@@ -146,7 +145,7 @@ namespace zalvoLix.Library.Utilities
                     {
                         // A part that is not a number is logged and only that folder is skipped;
                         // the scan goes on.
-                        TraceHandler.DateTimeTrace(enmMessageSeverity.Error, "Cannot parse '{0}' as 'major.minor", srcDet);
+                        TraceHandler.DateTimeTrace(enmMessageSeverity.Error, "Cannot parse '{0}' as 'major.minor", srcFolder);
                     }
                 }
             }

@@ -967,14 +967,12 @@ namespace zalvoLix.Library.Utilities
             }
 
             // Try to converter the inner XML from the node..
-            T result;
             try
             {
                 // Matching ignores case. Numeric text such as "3" is accepted even when no member
                 // has that value, and a comma list combines members. T must be an enum type, or
                 // Enum.Parse throws, which is wrapped below.
-                result = (T)Enum.Parse(typeof(T), xChild.InnerText, true);
-                return result;
+                return (T)Enum.Parse(typeof(T), xChild.InnerText, true);
             }
             catch (Exception ex)
             {
@@ -993,19 +991,19 @@ namespace zalvoLix.Library.Utilities
         {
             // Handles an optional "days." prefix, e.g. "1.12" gives 1*24+12 = 36 and ".5" gives 5.
             // Text with more than one dot gives 0 hours and no error.
-            string[] tokens2 = s.Split('.');
+            string[] tokens = s.Split('.');
             int day, hour;
 
-            switch (tokens2.Length)
+            switch (tokens.Length)
             {
                 case 2:
-                    day = (string.IsNullOrEmpty(tokens2[0]) ? 0 : int.Parse(tokens2[0]));
-                    hour = (string.IsNullOrEmpty(tokens2[1]) ? 0 : int.Parse(tokens2[1]));
+                    day = (string.IsNullOrEmpty(tokens[0]) ? 0 : int.Parse(tokens[0]));
+                    hour = (string.IsNullOrEmpty(tokens[1]) ? 0 : int.Parse(tokens[1]));
                     break;
 
                 case 1:
                     day = 0;
-                    hour = (string.IsNullOrEmpty(tokens2[0]) ? 0 : int.Parse(tokens2[0]));
+                    hour = (string.IsNullOrEmpty(tokens[0]) ? 0 : int.Parse(tokens[0]));
                     break;
 
                 default:
