@@ -386,7 +386,7 @@ namespace zalvoLix.Library.Controls
       {
         try
         {
-          return (CScaleMinute)m_arrScales[0];
+          return (CScaleMinute)m_arrScales[cIndexScaleMinute];
         }
         catch (Exception exception)
         {
@@ -450,7 +450,7 @@ namespace zalvoLix.Library.Controls
         if (roundToFrame)
         {
           // Rounding is always done by the minute level, whatever level is shown.
-          CScaleMinute scaleMinute = m_arrScales[0] as CScaleMinute;
+          CScaleMinute scaleMinute = m_arrScales[cIndexScaleMinute] as CScaleMinute;
 
           if (scaleMinute != null)
             return scaleMinute.RoundToFrame(m_minDateTime + span);

@@ -95,7 +95,7 @@ namespace zalvoLix.Library.Controls
         /// </summary>
         public DateTime RoundToFrame(DateTime dateTime)
         {
-            long frame = (long)m_Frame * 600000000; // 1 minute = 600000000 ticks;
+            long frame = m_Frame * TimeSpan.TicksPerMinute;
             long offset = dateTime.Ticks % frame;
             return new DateTime(dateTime.Ticks - offset);
         }
@@ -110,7 +110,7 @@ namespace zalvoLix.Library.Controls
                 base.SetDateTimeRange(minDateTime, maxDateTime, pxMinimum, pxMaximum);
                 
                 // Calculate the time per frame tick
-                long frame = (long)m_Frame * 600000000; // 1 minute = 600000000 ticks;
+                long frame = m_Frame * TimeSpan.TicksPerMinute;
 
                 // Round minDateTime to the beginning of the next frame
                 long offset = m_minDateTime.Ticks % frame;

@@ -105,7 +105,7 @@ namespace zalvoLix.Library.Controls
                 if (m_Inside != value)
                 {
                     m_Inside = value;
-                    RaiseTickScaleTickChanged();
+                    RaiseTickScaleChanged();
                 }
             }
 	    }
@@ -124,7 +124,7 @@ namespace zalvoLix.Library.Controls
                 if (m_Outside != value)
                 {
                     m_Outside = value;
-                    RaiseTickScaleTickChanged();
+                    RaiseTickScaleChanged();
                 }
             }
 	    }
@@ -142,7 +142,7 @@ namespace zalvoLix.Library.Controls
                 if (m_Width != value)
                 {
                     m_Width = value;
-                    RaiseTickScaleTickChanged();
+                    RaiseTickScaleChanged();
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace zalvoLix.Library.Controls
                 if (m_Color != value)
                 {
                     m_Color = value;
-                    RaiseTickScaleTickChanged();
+                    RaiseTickScaleChanged();
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace zalvoLix.Library.Controls
             m_Inside = inside;
             m_Outside = outside;
             m_Width = width;
-            RaiseTickScaleTickChanged();
+            RaiseTickScaleChanged();
         }
 
         public override string ToString()
@@ -195,7 +195,7 @@ namespace zalvoLix.Library.Controls
             return "TickScale";
         }
 
-        private void RaiseTickScaleTickChanged()
+        private void RaiseTickScaleChanged()
         {
             try
             {

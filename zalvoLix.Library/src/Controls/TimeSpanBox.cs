@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Ex = System.Exception;
 using zalvoLix.Library.Utilities;
 using System.ComponentModel;
 using System.Drawing;
@@ -177,7 +176,7 @@ namespace zalvoLix.Library.Controls
 			{
 				// A step of zero would make the rounding modulo divide by zero.
 				if (!(value > 0)) {
-					throw new Ex("RoundingSize muss > 0 sein");
+					throw new Exception("RoundingSize muss > 0 sein");
 				}
 				_RoundingSize = value;
 				CalculateRoundingTicks();
@@ -299,23 +298,23 @@ namespace zalvoLix.Library.Controls
 				// Ticks are 100 ns, so one millisecond is 10,000 ticks and the default step of 5
 				// minutes is 5 * 600,000,000 = 3,000,000,000 ticks. The multiplier is long, so the
 				// product is computed in 64 bits.
-				_RoundingTicks = _RoundingSize * 10000L;
+				_RoundingTicks = _RoundingSize * TimeSpan.TicksPerMillisecond;
 				break;
 
 			case enmTimeSpanRoundingUnit.Second:
-				_RoundingTicks = _RoundingSize * 10000000L;
+				_RoundingTicks = _RoundingSize * TimeSpan.TicksPerSecond;
                 break;
 				case enmTimeSpanRoundingUnit.Minute:
-				_RoundingTicks = _RoundingSize * 600000000L;
+				_RoundingTicks = _RoundingSize * TimeSpan.TicksPerMinute;
                 break;
 				case enmTimeSpanRoundingUnit.Hour:
-				_RoundingTicks = _RoundingSize * 36000000000L;
+				_RoundingTicks = _RoundingSize * TimeSpan.TicksPerHour;
                 break;
 
                 // Any other unit falls back to seconds. _RoundingTicks must never be zero, because
                 // RoundTimespan divides by it. RoundingSize rejecting values <= 0 keeps that true.
                 default:
-				_RoundingTicks = _RoundingSize * 10000000L;
+				_RoundingTicks = _RoundingSize * TimeSpan.TicksPerSecond;
                 break;
 			}
 			RoundTimespan();
@@ -518,25 +517,25 @@ namespace zalvoLix.Library.Controls
 		{
 			// Zeige eine Listbox mit möglichen Zeiten, hierbei die aktuelle Zeit anhand von RoundingUnit und RoundingSize herleiten
 			// Die aktuellen Zeiten sind von minvalue bis maxvalue. Aufwärts zählen!
-			TimeSpan ts;
+			TimeSpan step;
 			switch (_RoundingUnit) {
 			case enmTimeSpanRoundingUnit.Hour:
-				ts = TimeSpan.FromHours(_RoundingSize);
+				step = TimeSpan.FromHours(_RoundingSize);
 				break;
 			case enmTimeSpanRoundingUnit.Minute:
-				ts = TimeSpan.FromMinutes(_RoundingSize);
+				step = TimeSpan.FromMinutes(_RoundingSize);
 				break;
 			case enmTimeSpanRoundingUnit.Second:
-				ts = TimeSpan.FromSeconds(_RoundingSize);
+				step = TimeSpan.FromSeconds(_RoundingSize);
 				break;
 			// Millisecond steps are listed as one-second steps to keep the list bounded.
 			default:
-				ts = TimeSpan.FromSeconds(1);
+				step = TimeSpan.FromSeconds(1);
 				break;
 			}
 
 			var times = new List<TimeSpan>();
-			for (TimeSpan t = _minValue; t <= _maxValue; t += ts) {
+			for (TimeSpan t = _minValue; t <= _maxValue; t += step) {
 				times.Add(t);
 			}
 
@@ -547,12 +546,11 @@ namespace zalvoLix.Library.Controls
 			Control parent = this.Parent ?? this;
 			pt = parent.PointToScreen(pt);
 
-			using (var t = new lstSelectTime(times, Value, pt)) {
-				var dlg = t.ShowDialog();
-				if (dlg == DialogResult.OK) {
+			using (var popup = new lstSelectTime(times, Value, pt)) {
+				if (popup.ShowDialog() == DialogResult.OK) {
 					// The picked time goes through the same clamp and rounding as typed input
 					// before listeners are told.
-					_TimeSpan = t.SelectedTime;
+					_TimeSpan = popup.SelectedTime;
 					RoundTimespan();
 					FormatValue();
 					EventValueChanged?.Invoke(this, EventArgs.Empty);

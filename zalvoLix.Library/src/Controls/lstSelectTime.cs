@@ -111,7 +111,7 @@ namespace zalvoLix.Library.Controls
 			e.Value=string.Format("{0:00}:{1:00}",24*ts.Days+ts.Hours,ts.Minutes);
 		}
 
-		private void onLeave(object sender, System.EventArgs e)
+		private void onDeactivate(object sender, System.EventArgs e)
 		{
 			// The popup also loses activation as it closes; a time picked before stays picked.
 			if (this.DialogResult==DialogResult.None) this.DialogResult=DialogResult.Cancel;
@@ -177,7 +177,7 @@ namespace zalvoLix.Library.Controls
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "lstSelectTime";
-			this.Deactivate += new System.EventHandler(this.onLeave);
+			this.Deactivate += new System.EventHandler(this.onDeactivate);
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.onKeyDown);
 			this.ResumeLayout(false);
 
