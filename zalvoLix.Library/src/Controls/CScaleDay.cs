@@ -37,14 +37,14 @@ namespace zalvoLix.Library.Controls
                 DateTime end = m_maxDateTime.Date;
 
                 // Count the number of majors
-                int num = (int)end.Subtract(start).TotalDays + 1;
+                int tickCount = (int)end.Subtract(start).TotalDays + 1;
 
-                if (num > 0 &&
-                    (num <= m_maxTicks || m_maxTicks <= 0) &&
-                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / num >= m_maxDensity)
+                if (tickCount > 0 &&
+                    (tickCount <= m_maxTicks || m_maxTicks <= 0) &&
+                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / tickCount >= m_maxDensity)
                 {
                     // Construct a date array
-                    m_arrTicks = new DateTime[num];
+                    m_arrTicks = new DateTime[tickCount];
                     int i = 0;
                     for (DateTime dateTime = start; dateTime <= end; dateTime = dateTime.AddDays(1))
                     {

@@ -128,19 +128,19 @@ namespace zalvoLix.Library.Controls
                 DateTime end = new DateTime(m_maxDateTime.Ticks - offset);
 
                 // Count the number of majors
-                int num = (int)end.Subtract(start).TotalMinutes / m_Frame + 1;
+                int tickCount = (int)end.Subtract(start).TotalMinutes / m_Frame + 1;
 
                 // Ticks are made only when at least one fits, the count stays within m_maxTicks
                 // (zero or less means no limit), and each tick gets at least m_maxDensity pixels.
                 // Otherwise m_arrTicks is null.
-                if (num > 0 &&
-                    (num <= m_maxTicks || m_maxTicks <= 0) &&
-                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / num >= m_maxDensity)
+                if (tickCount > 0 &&
+                    (tickCount <= m_maxTicks || m_maxTicks <= 0) &&
+                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / tickCount >= m_maxDensity)
                 {
                     // Construct a date array
-                    m_arrTicks = new DateTime[num];
+                    m_arrTicks = new DateTime[tickCount];
                     int i = 0;
-                    // This loop walks from start to end, so it fills exactly num slots.
+                    // This loop walks from start to end, so it fills exactly tickCount slots.
                     for (DateTime dateTime = start; dateTime <= end; dateTime = dateTime.AddMinutes(m_Frame))
                     {
                         m_arrTicks[i++] = dateTime;

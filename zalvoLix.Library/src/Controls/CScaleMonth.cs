@@ -59,16 +59,16 @@ namespace zalvoLix.Library.Controls
                 }
 
                 // Count the number of majors
-                int num = _DateTime2YearMonth(m_maxDateTime) - minYearMonth + 1;
+                int tickCount = _DateTime2YearMonth(m_maxDateTime) - minYearMonth + 1;
 
                 // The same limits apply as for minutes: at least one tick, no more than m_maxTicks
                 // when that is positive, and enough pixels for each.
-                if (num > 0 &&
-                    (num <= m_maxTicks || m_maxTicks <= 0) &&
-                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / num >= m_maxDensity)
+                if (tickCount > 0 &&
+                    (tickCount <= m_maxTicks || m_maxTicks <= 0) &&
+                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / tickCount >= m_maxDensity)
                 {
                     // Construct a date array
-                    m_arrTicks = new DateTime[num];
+                    m_arrTicks = new DateTime[tickCount];
                     // i is declared in the for statement, so the array is filled in order from
                     // index 0.
                     for (int yearMonth = minYearMonth, i = 0; yearMonth <= _DateTime2YearMonth(m_maxDateTime); yearMonth++)

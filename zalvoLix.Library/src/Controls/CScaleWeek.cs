@@ -43,16 +43,16 @@ namespace zalvoLix.Library.Controls
                 DateTime end = m_maxDateTime.Date.AddDays(days);
 
                 // Count the number of majors
-                int num = (int)end.Subtract(start).TotalDays / 7 + 1;
+                int tickCount = (int)end.Subtract(start).TotalDays / 7 + 1;
 
-                if (num > 0 &&
-                    (num <= m_maxTicks || m_maxTicks <= 0) &&
-                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / num >= m_maxDensity)
+                if (tickCount > 0 &&
+                    (tickCount <= m_maxTicks || m_maxTicks <= 0) &&
+                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / tickCount >= m_maxDensity)
                 {
                     // Construct a date array
-                    m_arrTicks = new DateTime[num];
+                    m_arrTicks = new DateTime[tickCount];
                     int i = 0;
-                    // The loop steps 7 days from start, so it fills exactly num slots.
+                    // The loop steps 7 days from start, so it fills exactly tickCount slots.
                     for (DateTime dateTime = start; dateTime <= end; dateTime = dateTime.AddDays(7))
                     {
                         m_arrTicks[i++] = dateTime;

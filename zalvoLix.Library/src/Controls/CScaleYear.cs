@@ -40,14 +40,14 @@ namespace zalvoLix.Library.Controls
                 }
 
                 // Count the number of majors
-                int num = m_maxDateTime.Year - minYear + 1;
+                int tickCount = m_maxDateTime.Year - minYear + 1;
 
-                if (num > 0 &&
-                    (num <= m_maxTicks || m_maxTicks <= 0) &&
-                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / num >= m_maxDensity)
+                if (tickCount > 0 &&
+                    (tickCount <= m_maxTicks || m_maxTicks <= 0) &&
+                    Math.Abs(m_pxMaximum - m_pxMinimum + 1) / tickCount >= m_maxDensity)
                 {
                     // Construct a date array
-                    m_arrTicks = new DateTime[num];
+                    m_arrTicks = new DateTime[tickCount];
                     // The array holds 1 January of each year from minYear up to the year of
                     // maxDateTime.
                     for (int year = minYear, i = 0; year <= m_maxDateTime.Year; year++)
