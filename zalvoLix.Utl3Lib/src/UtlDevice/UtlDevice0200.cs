@@ -10,8 +10,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
     public class UtlDevice0200 : IUtlDevice
     {
         /// <summary>
-        /// Command codes sent as the first byte of each packet. The methods below write the same
-        /// values as literals, so a change here must also be made at each WritePipe call.
+        /// Command codes sent as the first byte of each packet.
         /// </summary>
         private const byte CmdCloseConnection = 0;
         private const byte CmdReadParameter = 2;
@@ -29,8 +28,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         private const byte CmdClearAllData = 14;
         private const byte CmdStartBootloader = 15;
         /// <summary>
-        /// FirmwareVersion formats these two values as literals, so it reports "2.0" without asking
-        /// the device.
+        /// FirmwareVersion formats these two values, so it reports "2.0" without asking the device.
         /// </summary>
         private const byte FirmwareVersionHb = 2;
         private const byte FirmwareVersionLb = 0;
@@ -79,7 +77,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         {
             if (this.ReadParameter() && (this.DeviceOpenedEvent != null))
             {
-                this.DeviceOpenedEvent(this, (EventArgs)System.EventArgs.Empty);
+                this.DeviceOpenedEvent(this, EventArgs.Empty);
             }
         }
 
@@ -97,7 +95,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             }
             if (this.DeviceClosedEvent != null)
             {
-                this.DeviceClosedEvent(this, (EventArgs)System.EventArgs.Empty);
+                this.DeviceClosedEvent(this, EventArgs.Empty);
             }
         }
 
@@ -209,8 +207,8 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 lock (this.lockPicWinUsb)
                 {
-                    // 0 is reported while there is no connection.
-                    return (enmUsbDeviceSpeed)((this.picWinUsb != null) ? (int)this.picWinUsb.Speed : 0);
+                    // Undefined is reported while there is no connection.
+                    return (this.picWinUsb != null) ? this.picWinUsb.Speed : enmUsbDeviceSpeed.Undefined;
                 }
             }
         }
@@ -229,7 +227,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         {
             get
             {
-                return string.Format("{0}.{1}", (byte)2, (byte)0);
+                return string.Format("{0}.{1}", FirmwareVersionHb, FirmwareVersionLb);
             }
         }
 
@@ -447,9 +445,9 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         {
             get
             {
-                // startAt counts seconds from 2000-01-01. 0x989680 is the 10,000,000 ticks in one
-                // second. For example, startAt 86400 gives 2000-01-02 00:00.
-                return (new DateTime(2000, 1, 1) + TimeSpan.FromTicks(((long)this.startAt) * 0x989680L));
+                // startAt counts seconds from 2000-01-01. For example, startAt 86400 gives
+                // 2000-01-02 00:00.
+                return (new DateTime(2000, 1, 1) + TimeSpan.FromTicks(this.startAt * TimeSpan.TicksPerSecond));
             }
         }
 
@@ -460,7 +458,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 // The device counts the interval in timeBase units. For example, sampleInterval 30
                 // with timeBase 2 gives 60 seconds.
-                return TimeSpan.FromTicks(0x989680L * this.sampleInterval * this.timeBase);
+                return TimeSpan.FromTicks(TimeSpan.TicksPerSecond * this.sampleInterval * this.timeBase);
             }
         }
 
@@ -469,7 +467,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         {
             get
             {
-                return TimeSpan.FromTicks(0x989680L * this.startDelay * this.timeBase);
+                return TimeSpan.FromTicks(TimeSpan.TicksPerSecond * this.startDelay * this.timeBase);
             }
         }
 
@@ -557,7 +555,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 byte[] dst;
                 int length;
-                buffer[0] = 4;
+                buffer[0] = CmdWriteAdminParameter;
                 // GetBytes(int) fills bytes 1 to 4, and the A coefficient then overwrites bytes 3
                 // and 4. Only the first two bytes of serialNum survive, which matches the Int16
                 // read back at offset 0.
@@ -619,7 +617,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 lock (this.lockPicWinUsb)
                 {
-                    this.picWinUsb.WritePipe(new byte[] { 7 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdClearAndTestMemory });
 
                     dst = new byte[100];
                     length = this.picWinUsb.ReadPipe(dst);
@@ -649,7 +647,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 lock (this.lockPicWinUsb)
                 {
-                    this.picWinUsb.WritePipe(new byte[] { 14 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdClearAllData });
 
                     dst = new byte[100];
                     length = this.picWinUsb.ReadPipe(dst);
@@ -681,7 +679,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 lock (this.lockPicWinUsb)
                 {
                     // No reply is read for this command.
-                    this.picWinUsb.WritePipe(new byte[] { 15 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdStartBootloader });
                 }
             }
             catch (Exception exception)
@@ -710,45 +708,44 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                     }
 
                     byte[] dst = new byte[0x40];
-                    byte[] buffer2 = new byte[] { 3, 0, 0, 0, 0 };
+                    byte[] request = new byte[] { CmdReadSamples, 0, 0, 0, 0 };
                     SampleList list = new SampleList(this.SamplingStartsAt, this.SamplingInterval, this.isRawData);
                     // Samples come in blocks of 32. The block count is rounded up: 70 samples give
                     // 2 + 1 = 3 blocks.
-                    int num = (this.totalSampleCount / 0x20) + ((this.totalSampleCount % 0x20 == 0) ? 0 : 1);
-                    int num2 = 0;
+                    int blockCount = (this.totalSampleCount / 0x20) + ((this.totalSampleCount % 0x20 == 0) ? 0 : 1);
+                    int blockIndex = 0;
                     // With no samples the loop is skipped, and an empty list is returned after one
                     // progress event (0, 0).
                     for (int i = 0; i < this.totalSampleCount; i += 0x20)
                     {
                         if (this.DeviceBlockTransferedEvent != null)
                         {
-                            this.DeviceBlockTransferedEvent(this, new BlockTransferedEventArgs(num, num2++));
+                            this.DeviceBlockTransferedEvent(this, new BlockTransferedEventArgs(blockCount, blockIndex++));
                         }
                         // The request is the command byte followed by the 4-byte index of the
                         // first sample in the block.
-                        BitConverter.GetBytes(i).CopyTo(buffer2, 1);
-                        this.picWinUsb.WritePipe(buffer2);
+                        BitConverter.GetBytes(i).CopyTo(request, 1);
+                        this.picWinUsb.WritePipe(request);
                         Thread.Sleep(waitBeforeRead);
 
                         // Each 64-byte reply holds 32 Int16 samples. Only the remaining count is
                         // taken from the last block: 70 samples leave 6.
-                        int num4 = Math.Min(0x20, this.totalSampleCount - i);
+                        int samplesInBlock = Math.Min(0x20, this.totalSampleCount - i);
                         int length = this.picWinUsb.ReadPipe(dst);
                         if (length != 0x40)
                         {
                             throw new UtlException(string.Format("ReadPipe expected {0} bytes, but returned {1}", 0x40, length));
                         }
-                        for (int j = 0; j < num4; j++)
+                        for (int j = 0; j < samplesInBlock; j++)
                         {
-                            short binaryValue = BitConverter.ToInt16(dst, 2 * j);
-                            list.Add(this.BinaryToValue(binaryValue));
+                            list.Add(this.BinaryToValue(BitConverter.ToInt16(dst, 2 * j)));
                         }
                     }
                     // A final event with index equal to the block count marks the end of the
                     // transfer.
                     if (this.DeviceBlockTransferedEvent != null)
                     {
-                        this.DeviceBlockTransferedEvent(this, new BlockTransferedEventArgs(num, num2));
+                        this.DeviceBlockTransferedEvent(this, new BlockTransferedEventArgs(blockCount, blockIndex));
                     }
                     this.RaiseDeviceStatusChanged(enmDeviceStatusChanged.SamplesRead);
                     return list;
@@ -792,7 +789,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 lock (lockPicWinUsb)
                 {
-                    this.picWinUsb.WritePipe(new byte[] { 6 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdStopSampling });
                 }
 
                 this.isSampling = false;
@@ -819,45 +816,45 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                     // byte count. Characters it cannot encode become '?'.
                     Encoding encodingANSI = Encoding.GetEncoding(1252);
                     byte[] dst = new byte[100];
-                    byte[] src = new byte[1 + this.maxTextLength];
-                    for (int i = 0; i < src.Length; i++)
+                    byte[] packet = new byte[1 + this.maxTextLength];
+                    for (int i = 0; i < packet.Length; i++)
                     {
-                        src[i] = 0;
+                        packet[i] = 0;
                     }
-                    src[0] = 11;
+                    packet[0] = CmdWriteProject;
                     int count = Math.Min(this.maxTextLength, project.Length);
-                    encodingANSI.GetBytes(project, 0, count, src, 1);
-                    this.picWinUsb.WritePipe(src);
+                    encodingANSI.GetBytes(project, 0, count, packet, 1);
+                    this.picWinUsb.WritePipe(packet);
                     int length = this.picWinUsb.ReadPipe(dst);
-                    if (length != src.Length)
+                    if (length != packet.Length)
                     {
-                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Project: ReadPipe expected {0} bytes, but returned {1}", src.Length, length)));
+                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Project: ReadPipe expected {0} bytes, but returned {1}", packet.Length, length)));
                     }
-                    for (int j = 0; j < src.Length; j++)
+                    for (int j = 0; j < packet.Length; j++)
                     {
-                        src[j] = 0;
+                        packet[j] = 0;
                     }
-                    src[0] = 12;
+                    packet[0] = CmdWriteLocation;
                     count = Math.Min(this.maxTextLength, location.Length);
-                    encodingANSI.GetBytes(location, 0, count, src, 1);
-                    this.picWinUsb.WritePipe(src);
+                    encodingANSI.GetBytes(location, 0, count, packet, 1);
+                    this.picWinUsb.WritePipe(packet);
                     length = this.picWinUsb.ReadPipe(dst);
-                    if (length != src.Length)
+                    if (length != packet.Length)
                     {
-                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Location: ReadPipe expected {0} bytes, but returned {1}", src.Length, length)));
+                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Location: ReadPipe expected {0} bytes, but returned {1}", packet.Length, length)));
                     }
-                    for (int k = 0; k < src.Length; k++)
+                    for (int k = 0; k < packet.Length; k++)
                     {
-                        src[k] = 0;
+                        packet[k] = 0;
                     }
-                    src[0] = 13;
+                    packet[0] = CmdWriteOperator;
                     count = Math.Min(this.maxTextLength, operatr.Length);
-                    encodingANSI.GetBytes(operatr, 0, count, src, 1);
-                    this.picWinUsb.WritePipe(src);
+                    encodingANSI.GetBytes(operatr, 0, count, packet, 1);
+                    this.picWinUsb.WritePipe(packet);
                     length = this.picWinUsb.ReadPipe(dst);
-                    if (length != src.Length)
+                    if (length != packet.Length)
                     {
-                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Name: ReadPipe expected {0} bytes, but returned {1}", src.Length, length)));
+                        traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, string.Format("Name: ReadPipe expected {0} bytes, but returned {1}", packet.Length, length)));
                     }
                 }
             }
@@ -879,31 +876,31 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 this.StoreText(project, location, operatr);
 
                 // Whole seconds since 2000-01-01, the same epoch SamplingStartsAt uses.
-                uint num = (uint)((firstSampleAt - new DateTime(2000, 1, 1)).Ticks / 0x989680L);
+                uint startSeconds = (uint)((firstSampleAt - new DateTime(2000, 1, 1)).Ticks / TimeSpan.TicksPerSecond);
                 // The interval in timeBase units: 60 s with timeBase 2 gives 30. timeBase comes
                 // from the last ReadParameter; if it is still zero, this division throws and the
                 // exception is traced.
-                short num2 = (short)(samplingInterval.Ticks / 0x989680L / ((long)this.timeBase));
+                short interval = (short)(samplingInterval.Ticks / TimeSpan.TicksPerSecond / this.timeBase);
                 // Seconds left to the next multiple of timeBase, between 1 and timeBase. With
                 // timeBase 10 and second 37 this gives 3; at second 40 it gives 10, not 0.
-                byte num3 = (byte)(this.timeBase - (DateTime.Now.Second % this.timeBase));
+                byte secondOffset = (byte)(this.timeBase - (DateTime.Now.Second % this.timeBase));
 
                 // The delay to the first sample in timeBase units. It is kept within the Int16 range
                 // before the cast, so a delay above 32767 units is sent as 32767 instead of wrapping.
-                short num4 = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, (firstSampleAt - DateTime.Now).Ticks / 0x989680L / ((long)this.timeBase)));
-                if (num4 < 0L)
+                short delay = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, (firstSampleAt - DateTime.Now).Ticks / TimeSpan.TicksPerSecond / this.timeBase));
+                if (delay < 0L)
                 {
-                    num4 = 0;
+                    delay = 0;
                 }
 
                 // Layout: the command at 0, the start at 1 to 4, the interval at 5 and 6, the
                 // delay at 7 and 8, and the second offset at 9.
                 byte[] buffer = new byte[10];
-                buffer[0] = 5;
-                BitConverter.GetBytes(num).CopyTo(buffer, 1);
-                BitConverter.GetBytes(num2).CopyTo(buffer, 5);
-                BitConverter.GetBytes(num4).CopyTo(buffer, 7);
-                buffer[9] = num3;
+                buffer[0] = CmdStartSampling;
+                BitConverter.GetBytes(startSeconds).CopyTo(buffer, 1);
+                BitConverter.GetBytes(interval).CopyTo(buffer, 5);
+                BitConverter.GetBytes(delay).CopyTo(buffer, 7);
+                buffer[9] = secondOffset;
 
 
                 lock(this.lockPicWinUsb)
@@ -916,17 +913,16 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                     {
                         traceEntryList.Add(TraceHandler.DateTimeTrace(enmMessageSeverity.Error, "ReadPipe expected 9 bytes, but returned {0}", length));
                     }
-                    // A single zero byte is the close-connection command, sent before the local
-                    // connection is closed.
-                    this.picWinUsb.WritePipe(new byte[1]);
+                    // The close-connection command is sent before the local connection is closed.
+                    this.picWinUsb.WritePipe(new byte[] { CmdCloseConnection });
                     this.picWinUsb.Close();
                     this.picWinUsb = null;
                 }
                 this.nameProject = project;
                 this.nameLocation = location;
                 this.nameOperator = operatr;
-                this.startAt = num;
-                this.startDelay = num4;
+                this.startAt = startSeconds;
+                this.startDelay = delay;
                 this.isSampling = true;
                 this.RaiseDeviceStatusChanged(enmDeviceStatusChanged.SamplingStarted);
             }
@@ -989,8 +985,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
         {
             try
             {
-                bool isOK = Monitor.TryEnter(this.lockPicWinUsb);
-                if(!isOK)
+                if(!Monitor.TryEnter(this.lockPicWinUsb))
                 {
                     return false;
                 }
@@ -998,7 +993,7 @@ namespace zalvoLix.Utl3Lib.UtlDevice
                 {
                     byte[] dst = new byte[100];
 
-                    this.picWinUsb.WritePipe(new byte[] { 2 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdReadParameter });
 
                     int length = this.picWinUsb.ReadPipe(dst);
                     // The 60-byte status reply. The offsets below must match the device layout;
@@ -1044,19 +1039,19 @@ namespace zalvoLix.Utl3Lib.UtlDevice
 
                     Encoding encodingANSI = Encoding.GetEncoding(1252);
 
-                    this.picWinUsb.WritePipe(new byte[] { 8 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdReadProject });
                     // Each text reply is cut to maxTextLength bytes and then at the first NUL. A
                     // short reply yields a shorter string.
                     length = Math.Min(this.maxTextLength, this.picWinUsb.ReadPipe(dst));
                     string strProject = encodingANSI.GetString(dst, 0, length);
                     this.nameProject = (strProject.IndexOf('\0') < 0) ? strProject : strProject.Substring(0, strProject.IndexOf('\0'));
 
-                    this.picWinUsb.WritePipe(new byte[] { 9 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdReadLocation });
                     length = Math.Min(this.maxTextLength, this.picWinUsb.ReadPipe(dst));
                     string strLocation = encodingANSI.GetString(dst, 0, length);
                     this.nameLocation = (strLocation.IndexOf('\0') < 0) ? strLocation : strLocation.Substring(0, strLocation.IndexOf('\0'));
 
-                    this.picWinUsb.WritePipe(new byte[] { 10 });
+                    this.picWinUsb.WritePipe(new byte[] { CmdReadOperator });
                     length = Math.Min(this.maxTextLength, this.picWinUsb.ReadPipe(dst));
                     string strOperator = encodingANSI.GetString(dst, 0, length);
                     this.nameOperator = (strOperator.IndexOf('\0') < 0) ? strOperator : strOperator.Substring(0, strOperator.IndexOf('\0'));
@@ -1091,9 +1086,9 @@ namespace zalvoLix.Utl3Lib.UtlDevice
             {
                 // For example, sample 2048 gives 2048 * 10000 / (4096 - 2048) = 10000, and
                 // ln(10000) is about 9.21.
-                double num = ((sample * 10000f) / ((float)(0x1000 - sample)));
-                double num2 = Math.Log(num);
-                return new float?(((float)(1.0 / ((this.steinhartHartA + (this.steinhartHartB * num2)) + (this.steinhartHartC * ((num2 * num2) * num2))))) - this.offsetTemperature);
+                double resistance = ((sample * 10000f) / ((float)(0x1000 - sample)));
+                double lnResistance = Math.Log(resistance);
+                return new float?(((float)(1.0 / ((this.steinhartHartA + (this.steinhartHartB * lnResistance)) + (this.steinhartHartC * ((lnResistance * lnResistance) * lnResistance))))) - this.offsetTemperature);
             }
             return null;
         }
