@@ -230,11 +230,11 @@ namespace zalvoLix.Utl3Lib
                throw new PicWinUsbException("Step 1 failed: CreateFile", devicePath);
             }
 
-            IntPtr portOut;
-            bool Success = WinUsb_Initialize(m_hDevice, out portOut);
-            if (!Success || portOut == IntPtr.Zero) 
+            IntPtr hWinUsb;
+            bool Success = WinUsb_Initialize(m_hDevice, out hWinUsb);
+            if (!Success || hWinUsb == IntPtr.Zero) 
                 throw new PicWinUsbException("Step 2 failed: WinUsb_Initialize", devicePath);
-            m_hWinUsb = portOut;
+            m_hWinUsb = hWinUsb;
 
             // Get the device information to determine the device speed.
             UInt32 BufferLength = 1;
@@ -263,7 +263,7 @@ namespace zalvoLix.Utl3Lib
       }
 
       /// <summary>
-      /// Close WinUserb handle and file handle of the opened device
+      /// Close WinUSB handle and file handle of the opened device
       /// </summary>
       public void Close()
       {

@@ -63,7 +63,7 @@ namespace zalvoLix.Utl3Lib
          {
             if (IsRawData) return float.NaN;
             // Kelvin times 9/5 minus 459.67, so 273.15 K gives 32 F.
-            return (SampleValue != null) ? SampleValue * 9 / 5 - 459.67f : (float?)null;
+            return (SampleValue != null) ? SampleValue * 9 / 5 - 459.67f : null;
          }
       }
       /// <summary>

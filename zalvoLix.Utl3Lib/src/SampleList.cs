@@ -486,27 +486,27 @@ namespace zalvoLix.Utl3Lib
         /// SampleList(XmlNode) constructor
         /// </summary>
         /// <param name="xDoc"></param>
-        /// <param name="p">Name of the element to create</param>
+        /// <param name="nodeName">Name of the element to create</param>
         /// <returns></returns>
-        public XmlNode GetXml(XmlDocument xDoc, string p)
+        public XmlNode GetXml(XmlDocument xDoc, string nodeName)
         {
-            XmlElement xl = xDoc.CreateElement(p);
-            XmlElement xr = xDoc.CreateElement("IsRawData");
-            xr.InnerText = m_IsRawData.ToString();
-            xl.AppendChild(xr);
-            XmlElement xu = xDoc.CreateElement("Unit");
+            XmlElement xmlSampleList = xDoc.CreateElement(nodeName);
+            XmlElement xmlIsRawData = xDoc.CreateElement("IsRawData");
+            xmlIsRawData.InnerText = m_IsRawData.ToString();
+            xmlSampleList.AppendChild(xmlIsRawData);
+            XmlElement xmlUnit = xDoc.CreateElement("Unit");
             // For raw data "(Raw)" is written, and the constructor reads it back without
             // conversion.
-            xu.InnerText = m_IsRawData ? "(Raw)" : TemperatureUnit.ToString();
-            xl.AppendChild(xu);
+            xmlUnit.InnerText = m_IsRawData ? "(Raw)" : TemperatureUnit.ToString();
+            xmlSampleList.AppendChild(xmlUnit);
 
             // The samples are written in slot order. Their times are not needed on reading,
             // because the constructor receives the start time and the interval separately.
             foreach (Sample s in this)
             {
-                xl.AppendChild(s.GetXml(xDoc));
+                xmlSampleList.AppendChild(s.GetXml(xDoc));
             }
-            return xl;
+            return xmlSampleList;
         }
     }
 }

@@ -229,12 +229,12 @@ namespace zalvoLix.Utl3Manager
 
                 // This leaves room for the longest inward tick before the right padding. Example:
                 // Width 100, Padding.Right 5, largest Inside 10 gives a baseline at x = 85.
-                float ixBaseline = Width - Padding.Right - iMaxTicksInside;
+                float xBaseline = Width - Padding.Right - iMaxTicksInside;
 
                 // Ticks are drawn first, so the baseline is painted over them.
                 foreach ( var scaler in m_arrTickScaler )
                 {
-                    scaler.DrawTicks(pe.Graphics, ixBaseline);
+                    scaler.DrawTicks(pe.Graphics, xBaseline);
                 }
 
                 // draw baseline and caption
@@ -243,30 +243,30 @@ namespace zalvoLix.Utl3Manager
                     baselinePen.EndCap = LineCap.Flat;
                     baselinePen.StartCap = LineCap.Flat;
 
-                    pe.Graphics.DrawLine(baselinePen, ixBaseline, Padding.Top,
-                        ixBaseline, (Height - Padding.Bottom));
+                    pe.Graphics.DrawLine(baselinePen, xBaseline, Padding.Top,
+                        xBaseline, (Height - Padding.Bottom));
                     baselinePen.Dispose();
                 }
 
                 // draw labels
                 foreach ( var scaler in m_arrTickScaler)
                 {
-                    scaler.DrawLabels(pe.Graphics, ixBaseline);
+                    scaler.DrawLabels(pe.Graphics, xBaseline);
                 }
 
                 // The caption box is as long as the padded height. Rotating by 270 turns its
                 // length upward, from the bottom padding to the top padding. Its Font.Height
                 // thickness extends right from Padding.Left.
-                var srcRectangle = new RectangleF(0, 0, (Height - Padding.Vertical), Font.Height);
-                var strFormat = new StringFormat() { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
+                var captionRectangle = new RectangleF(0, 0, (Height - Padding.Vertical), Font.Height);
+                var captionFormat = new StringFormat() { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
                 // Clears any transform set earlier in this paint, so caption placement starts from
                 // the control origin.
                 pe.Graphics.ResetTransform();
                 pe.Graphics.TranslateTransform(Padding.Left, Height - Padding.Bottom);
                 pe.Graphics.RotateTransform(270);
                 pe.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-                pe.Graphics.DrawString(m_Caption, Font, Brushes.Black, srcRectangle, strFormat);
-                strFormat.Dispose();
+                pe.Graphics.DrawString(m_Caption, Font, Brushes.Black, captionRectangle, captionFormat);
+                captionFormat.Dispose();
             }
             catch ( Exception ex )
             {
