@@ -30,7 +30,7 @@ p = sum(int(x.get('passed', 0)) for x in a); f = sum(int(x.get('failed', 0)) + i
 print(f"{p} passed, {f} failed")
 PY
     exit $rc ;;
-  manager) exec mono 004_zalvoLixUtl3Manager/bin/Debug/zalvoLix.Utl3Manager.exe "$@" ;;
+  manager) exec mono zalvoLix.Utl3Manager/bin/Debug/zalvoLix.Utl3Manager.exe "$@" ;;
   admin) exec mono 002_zalvoLixUtl3Admin/bin/Debug/zalvoLix.Utl3Admin.exe "$@" ;;
   *) echo "usage: bash build.sh [test|manager|admin]"; exit 2 ;;
 esac
