@@ -177,9 +177,7 @@ namespace zalvoLix.Utl3Manager.UserControls {
     }
 
     private void OnCmdStartBootloader(object sender, EventArgs e) {
-      DialogResult dlgRes = MessageBox.Show(this, "Start the bootloader to replace the UTL-3 Controller firmware with another version?", "UTL-3 Bootloader", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-
-      if (dlgRes == DialogResult.Yes) {
+      if (MessageBox.Show(this, "Start the bootloader to replace the UTL-3 Controller firmware with another version?", "UTL-3 Bootloader", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
         // The button is enabled only for a device that reports an available bootloader.
         utlDevice.StartBootloader();
       }

@@ -320,9 +320,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 			// The list is kept as given, not copied; callers that change it later change what gets
 			// painted.
 			set
-			{	List<Sample> newSelectedSampleList	= value;
-
-				m_SelectedSampleList	= newSelectedSampleList;
+			{	m_SelectedSampleList	= value;
 				Invalidate();
 			}
 		}
@@ -561,10 +559,10 @@ namespace zalvoLix.Utl3Manager.UserControls
 				g.SmoothingMode					= SmoothingMode.Default;
 
 				//	start with X-Ticks
-				long lMinTiks					= m_DateTimeScale.minDateTime.Ticks;
-				// lMinTiks is taken from minDateTime itself, so this offset is always zero and X
+				long lScaleMinTicks				= m_DateTimeScale.minDateTime.Ticks;
+				// lScaleMinTicks is taken from minDateTime itself, so this offset is always zero and X
 				// ticks are measured from the left edge of the scale.
-				float fXOffsetSeconds			= (float) ((m_DateTimeScale.minDateTime.Ticks - lMinTiks) / 10000000F);
+				float fXOffsetSeconds			= (m_DateTimeScale.minDateTime.Ticks - lScaleMinTicks) / 10000000F;
 				float fXWidthSeconds			= (float) ((m_DateTimeScale.maxDateTime - m_DateTimeScale.minDateTime).TotalSeconds);
 				if (fXWidthSeconds <= 0) return;
 				// Pixels per second on the X axis; X = m_xa + m_xm * seconds since minDateTime.
@@ -584,8 +582,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 				// Width was already checked above, so this condition holds whenever drawing gets
 				// this far.
 				if ((m_DateTimeScale.maxDateTime - m_DateTimeScale.minDateTime).TotalSeconds != 0)
-				{	float fDrawX = (float) (m_ya + m_ym * m_LinearScale.MinValue);
-					float fDrawY = (float) (m_ya + m_ym * m_LinearScale.MaxValue);
+				{	float fYMinValue = (float) (m_ya + m_ym * m_LinearScale.MinValue);
+					float fYMaxValue = (float) (m_ya + m_ym * m_LinearScale.MaxValue);
 
 					foreach (CScaleBase scaleCurrent in m_DateTimeScale.arrScale)
 					{	if ((scaleCurrent.arrTicks != null) && (scaleCurrent.arrTicks.Length > 0) && (scaleCurrent.EnableTicks))
@@ -594,8 +592,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 							{	penTicks.EndCap		= LineCap.Flat;
 								penTicks.StartCap	= LineCap.Flat;
 								foreach (DateTime dateTimeCurrent in scaleCurrent.arrTicks)
-								{	float fXTick		= (float) (m_xa + m_xm * (dateTimeCurrent.Ticks - lMinTiks) / 10000000F);
-									g.DrawLine(penTicks, fXTick, fDrawX, fXTick, fDrawY);
+								{	float fXTick		= (float) (m_xa + m_xm * (dateTimeCurrent.Ticks - lScaleMinTicks) / 10000000F);
+									g.DrawLine(penTicks, fXTick, fYMinValue, fXTick, fYMaxValue);
 								}
 							}
 							finally
@@ -607,8 +605,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 
 				//	now Y-Ticks
 				if ((m_DateTimeScale.maxDateTime - m_DateTimeScale.minDateTime).TotalSeconds != 0)
-				{	float fDrawX			= (float) (m_xa + m_xm * fXOffsetSeconds);
-					float fDrawY			= (float) (m_xa + m_xm * (fXOffsetSeconds + fXWidthSeconds));
+				{	float fXLeft			= (float) (m_xa + m_xm * fXOffsetSeconds);
+					float fXRight			= (float) (m_xa + m_xm * (fXOffsetSeconds + fXWidthSeconds));
 
 					foreach (TickScaler scalerCurrent in m_LinearScale.arrTickScaler)
 					{	List<float> listTickCurrent	= scalerCurrent.ListTick;
@@ -619,7 +617,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 								penTicks.StartCap	= LineCap.Flat;
 								foreach (float floatCurrent in listTickCurrent)
 								{	float fYTick	= (float) (m_ya + m_ym * floatCurrent);
-									g.DrawLine(penTicks, fDrawX, fYTick, fDrawY, fYTick);
+									g.DrawLine(penTicks, fXLeft, fYTick, fXRight, fYTick);
 								}
 							}
 							finally
@@ -639,8 +637,8 @@ namespace zalvoLix.Utl3Manager.UserControls
 
 							// Convert the clip rectangle back to ticks so only samples inside the
 							// invalidated strip are walked.
-							long lMinTicks			= (long) ((pe.ClipRectangle.Left - m_xa) / m_xm * 10000000) + lMinTiks;
-							long lMaxTicks			= (long) ((pe.ClipRectangle.Right - m_xa) / m_xm * 10000000) + lMinTiks;
+							long lMinTicks			= (long) ((pe.ClipRectangle.Left - m_xa) / m_xm * 10000000) + lScaleMinTicks;
+							long lMaxTicks			= (long) ((pe.ClipRectangle.Right - m_xa) / m_xm * 10000000) + lScaleMinTicks;
 							DateTime dMin			= new DateTime(lMinTicks);
 							DateTime dMax			= new DateTime(lMaxTicks);
 
@@ -663,7 +661,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 								// breaks in the line instead of being bridged.
 								for ( ; (i < sampleList.Count) && (sampleList[i].Value != null); i++)
 								{	Sample sampleCurr		= sampleList[i];
-									float fX				= (float) (m_xa + m_xm * (sampleCurr.Time.Ticks - lMinTiks) / 10000000F);
+									float fX				= (float) (m_xa + m_xm * (sampleCurr.Time.Ticks - lScaleMinTicks) / 10000000F);
 									float fY				= (float) (m_ya + m_ym * sampleCurr.Value.Value);
 									listOfPoints.Add(new PointF(fX, fY));
 								}
@@ -688,7 +686,7 @@ namespace zalvoLix.Utl3Manager.UserControls
 					if ((m_SelectedSampleList != null) && (m_SelectedSampleList.Count > 0))
 					{	foreach (Sample sampleCurr in m_SelectedSampleList)
 						{	if (sampleCurr.Value != null)
-							{	float fX	= (float) (m_xa + m_xm * (sampleCurr.Time.Ticks - lMinTiks) / 10000000F) - 3;
+							{	float fX	= (float) (m_xa + m_xm * (sampleCurr.Time.Ticks - lScaleMinTicks) / 10000000F) - 3;
 								float fY	= (float) (m_ya + m_ym * sampleCurr.Value.Value) - 3;
 								g.DrawImage(Resources.SampleIndicator, fX, fY);
 							}

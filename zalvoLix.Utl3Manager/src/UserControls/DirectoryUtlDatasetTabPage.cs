@@ -21,8 +21,7 @@ namespace zalvoLix.Utl3Manager.UserControls {
             try {
                 fbd.SelectedPath = txtDirectoryUtlDataset.Text;
                 fbd.ShowNewFolderButton = false;
-                DialogResult lclDialogResult = fbd.ShowDialog(this);
-                if (lclDialogResult == DialogResult.OK) {
+                if (fbd.ShowDialog(this) == DialogResult.OK) {
                     txtDirectoryUtlDataset.Text = fbd.SelectedPath;
                     ReloadDirectoryUtlDataset();
                 }
@@ -49,8 +48,7 @@ namespace zalvoLix.Utl3Manager.UserControls {
 
                 foreach (string lclnextFile in lclFiles) {
                     // If any one file fails to open, the whole load stops and no rows are shown.
-                    UtlDataset lclUtlDataset = UtlDataset.Open(lclnextFile, enmFiletype.Utl);
-                    m_ListUtlDataset.Add(lclUtlDataset);
+                    m_ListUtlDataset.Add(UtlDataset.Open(lclnextFile, enmFiletype.Utl));
                 }
 
                 bsUtlDataset.DataSource = m_ListUtlDataset;
