@@ -31,6 +31,6 @@ print(f"{p} passed, {f} failed")
 PY
     exit $rc ;;
   manager) exec mono zalvoLix.Utl3Manager/bin/Debug/zalvoLix.Utl3Manager.exe "$@" ;;
-  admin) exec mono 002_zalvoLixUtl3Admin/bin/Debug/zalvoLix.Utl3Admin.exe "$@" ;;
+  admin) exec mono zalvoLix.Utl3Admin/bin/Debug/zalvoLix.Utl3Admin.exe "$@" ;;
   *) echo "usage: bash build.sh [test|manager|admin]"; exit 2 ;;
 esac
